@@ -1,0 +1,13 @@
+using UnityEngine;
+using UnityEngine.UI;
+public class RanderHelper : MonoBehaviour
+{
+    public RawImage iawImage;
+    public Camera camera;
+	// Use this for initialization
+	void Start ()
+    {
+        // The camera needs a targetTexture before Start. A later change is not picked up.
+        iawImage.texture = camera.targetTexture;
+	}
+}

@@ -1,0 +1,21 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class RankPanel : PanelLogic
+{
+    public RankPanel() :
+        base("RankPanel")
+    { }
+    protected override void OnInit()
+    {
+
+    }
+    protected override void OnOpen(object[] showParams)
+    {
+        base.Open(showParams);
+    }
+    protected override void OnClose(bool pushSelf)
+    {
+
+    }
+}
