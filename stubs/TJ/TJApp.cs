@@ -1,0 +1,46 @@
+// Stands in for the TJ SDK's app, config and analytics services (TJApp, TJCfg, TJGsa) with local data only.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public static class TJApp
+{
+    // Store channel, from env TJ_CHANNEL ("huawei" is the one the game treats specially).
+    public static string channel = string.IsNullOrEmpty(Environment.GetEnvironmentVariable("TJ_CHANNEL"))
+        ? "default" : Environment.GetEnvironmentVariable("TJ_CHANNEL");
+
+    public static void ShowToast(string text)
+    {
+        TJ.DevKit.TJApp.ShowToast(text);
+    }
+}
+
+public static class TJCfg
+{
+    public static bool adOpen = true;
+
+    // The config is local, so it is there at once.
+    public static void WaitForData(Action callback)
+    {
+        if (callback != null) callback();
+    }
+}
+
+public static class TJGsa
+{
+    public class Param
+    {
+        public string id;
+        public Dictionary<string, string> dic = new Dictionary<string, string>();
+    }
+
+    public static readonly List<Param> events = new List<Param>();
+
+    public static void Event(Param param)
+    {
+        events.Add(param);
+        string extra = "";
+        foreach (KeyValuePair<string, string> kv in param.dic) extra += " " + kv.Key + "=" + kv.Value;
+        Debug.Log("[TJGsa] " + param.id + extra);
+    }
+}

@@ -1,0 +1,365 @@
+// Stand-in for Unity's player loop: the frame step (Start, Update, coroutines, Invoke, LateUpdate, deferred Destroy), Time and Debug.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public static class Engine
+    {
+        public static event Action afterUpdate;
+        public static string resourcesPath = Environment.GetEnvironmentVariable("UNITY_RESOURCES") ?? Path.Combine(AppContext.BaseDirectory, "Resources");
+        public static string dataPath = Environment.GetEnvironmentVariable("UNITY_DATA") ?? Path.GetFullPath("PlayerData");
+        public static Vector3 mousePosition;
+        public static List<GameObject> sceneRoots = new List<GameObject>();
+        public static List<string> errors = new List<string>();
+        public static Action<string> output = Console.WriteLine;
+
+        static readonly List<Behaviour> s_Behaviours = new List<Behaviour>();
+        static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
+        static readonly List<InvokeEntry> s_Invokes = new List<InvokeEntry>();
+        static readonly List<KeyValuePair<Object, float>> s_Pending = new List<KeyValuePair<Object, float>>();
+        static readonly HashSet<Object> s_Destroying = new HashSet<Object>();
+        static bool s_EndPhase;
+
+        class InvokeEntry { public MonoBehaviour owner; public string name; public float at, repeat; public bool dead; }
+
+        public static void LogException(Exception e)
+        {
+            errors.Add(e.ToString());
+            Print("Exception: " + e);
+        }
+        internal static void Print(string s) { if (output != null) output(s); }
+
+        public static void Step(float dt)
+        {
+            Time.Advance(dt);
+            s_Behaviours.RemoveAll(b => b.m_Destroyed);
+            Behaviour[] snap = s_Behaviours.ToArray();
+            foreach (Behaviour b in snap)
+                if (b.m_Running && !b.m_Started && !b.m_Destroyed) { b.m_Started = true; Messages.Run(b, b.m_Messages.start, true); }
+            foreach (Behaviour b in snap)
+                if (b.m_Running && b.m_Started && !b.m_Destroyed) Messages.Run(b, b.m_Messages.update, false);
+            RunCoroutines(false);
+            RunInvokes();
+            foreach (Behaviour b in snap)
+                if (b.m_Running && b.m_Started && !b.m_Destroyed) Messages.Run(b, b.m_Messages.lateUpdate, false);
+            if (afterUpdate != null)
+                try { afterUpdate(); } catch (Exception e) { LogException(e); }
+            RunCoroutines(true);
+            RunDestroys();
+        }
+
+        public static void Reset()
+        {
+            s_Pending.Clear();
+            for (int i = 0; i < 10 && sceneRoots.Count > 0; i++)
+                foreach (GameObject g in sceneRoots.ToArray()) DestroyNow(g);
+            sceneRoots.Clear();
+            s_Behaviours.Clear(); s_Coroutines.Clear(); s_Invokes.Clear(); s_Pending.Clear(); s_Destroying.Clear();
+            Time.Reset();
+            Resources.ClearCache();
+            mousePosition = Vector3.zero;
+            errors.Clear();
+        }
+
+        // ---- life cycle ----
+        internal static void SyncTree(Transform t)
+        {
+            GameObject g = t.m_GameObject;
+            foreach (Component c in g.m_Components.ToArray()) Sync(c);
+            foreach (Transform ch in t.m_Children.ToArray()) if (!ch.m_Destroyed) SyncTree(ch);
+        }
+
+        internal static void Sync(Component c)
+        {
+            var b = c as Behaviour;
+            if (b == null || b.m_Destroyed || s_Destroying.Contains(b)) return;
+            GameObject g = b.m_GameObject;
+            if (!g.activeInHierarchy)
+            {
+                if (b.m_Running) { b.m_Running = false; Messages.Call(b, "OnDisable"); }
+                if (b is MonoBehaviour) StopCoroutines((MonoBehaviour)b, null, null);
+                return;
+            }
+            if (!b.m_Awoken)
+            {
+                b.m_Awoken = true;
+                if (!b.m_Listed && b is MonoBehaviour)
+                {
+                    b.m_Listed = true; b.m_Messages = Messages.Of(b.GetType());
+                    if (b.m_Messages.start != null || b.m_Messages.update != null || b.m_Messages.lateUpdate != null) s_Behaviours.Add(b);
+                }
+                Messages.Call(b, "Awake");
+                if (b.m_Destroyed) return;
+            }
+            bool want = b.m_Enabled && g.activeInHierarchy;
+            if (want && !b.m_Running) { b.m_Running = true; Messages.Call(b, "OnEnable"); }
+            else if (!want && b.m_Running) { b.m_Running = false; Messages.Call(b, "OnDisable"); }
+        }
+
+        // ---- destroy ----
+        internal static void ScheduleDestroy(Object o, float delay) { s_Pending.Add(new KeyValuePair<Object, float>(o, Time.time + delay)); }
+
+        static void RunDestroys()
+        {
+            while (true)
+            {
+                int i = s_Pending.FindIndex(p => p.Value <= Time.time);
+                if (i < 0) return;
+                Object o = s_Pending[i].Key;
+                s_Pending.RemoveAt(i);
+                DestroyNow(o);
+            }
+        }
+
+        internal static void DestroyNow(Object o)
+        {
+            if (!Object.Alive(o) || s_Destroying.Contains(o)) return;
+            var g = o as GameObject;
+            if (g != null)
+            {
+                s_Destroying.Add(g);
+                Transform t = g.transform;
+                TearDown(t);
+                if (t.m_Parent != null) t.m_Parent.m_Children.Remove(t);
+                else sceneRoots.Remove(g);
+                s_Destroying.Remove(g);
+                return;
+            }
+            var c = o as Component;
+            if (c != null)
+            {
+                if (c is Transform) { Debug.LogError("Destroying the transform component is not permitted. Destroy the GameObject instead."); return; }
+                s_Destroying.Add(c);
+                Kill(c);
+                c.m_GameObject.m_Components.Remove(c);
+                s_Destroying.Remove(c);
+                return;
+            }
+            o.m_Destroyed = true;
+        }
+
+        static void TearDown(Transform t)
+        {
+            GameObject g = t.m_GameObject;
+            foreach (Component c in g.m_Components.ToArray()) Kill(c);
+            foreach (Transform ch in t.m_Children.ToArray()) TearDown(ch);
+            g.m_Destroyed = true;
+        }
+
+        static void Kill(Component c)
+        {
+            var b = c as Behaviour;
+            if (b != null)
+            {
+                s_Destroying.Add(b);
+                if (b.m_Running) { b.m_Running = false; Messages.Call(b, "OnDisable"); }
+                if (b.m_Awoken) Messages.Call(b, "OnDestroy");
+                var mb = b as MonoBehaviour;
+                if (mb != null) { StopCoroutines(mb, null, null); CancelInvoke(mb, null); }
+                s_Destroying.Remove(b);
+            }
+            c.m_Destroyed = true;
+        }
+
+        internal static List<Object> FindLive(Type type, bool firstOnly)
+        {
+            var result = new List<Object>();
+            foreach (GameObject root in sceneRoots.ToArray()) if (FindIn(root.transform, type, result, firstOnly)) break;
+            return result;
+        }
+        static bool FindIn(Transform t, Type type, List<Object> into, bool firstOnly)
+        {
+            GameObject g = t.m_GameObject;
+            if (g.m_Destroyed || !g.m_ActiveSelf) return false;
+            if (type.IsInstanceOfType(g)) { into.Add(g); if (firstOnly) return true; }
+            foreach (Component c in g.m_Components) if (!c.m_Destroyed && type.IsInstanceOfType(c)) { into.Add(c); if (firstOnly) return true; }
+            foreach (Transform ch in t.m_Children.ToArray()) if (FindIn(ch, type, into, firstOnly)) return true;
+            return false;
+        }
+
+        // ---- coroutines ----
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
+        {
+            if (routine == null) { Debug.LogError("StartCoroutine: routine is null"); return null; }
+            if (!Object.Alive(owner) || !owner.gameObject.activeInHierarchy)
+            {
+                Debug.LogError("Coroutine couldn't be started because the the game object '" + (Object.Alive(owner) ? owner.name : "null") + "' is inactive!");
+                return null;
+            }
+            var co = new Coroutine { owner = owner, root = routine };
+            co.stack.Push(routine);
+            s_Coroutines.Add(co);
+            Advance(co);
+            return co;
+        }
+
+        static void Advance(Coroutine co)
+        {
+            while (!co.done)
+            {
+                if (co.stack.Count == 0)
+                {
+                    co.done = true;
+                    foreach (Coroutine w in s_Coroutines.ToArray())
+                        if (!w.done && w.kind == 3 && w.waitFor == co && Object.Alive(w.owner) && w.owner.gameObject.activeInHierarchy) Advance(w);
+                    return;
+                }
+                IEnumerator top = co.stack.Peek();
+                bool moved;
+                try { moved = top.MoveNext(); }
+                catch (Exception e) { co.done = true; LogException(e); return; }
+                if (co.done) return;
+                if (!moved) { co.stack.Pop(); continue; }
+                object y = top.Current;
+                co.waitFor = null; co.kind = 0; co.afterFrame = Time.frameCount;
+                if (y is IEnumerator) { co.stack.Push((IEnumerator)y); continue; }
+                if (y is WaitForSeconds) { co.kind = 1; co.until = Time.time + ((WaitForSeconds)y).m_Seconds; }
+                else if (y is WaitForEndOfFrame) { co.kind = 2; if (!s_EndPhase) co.afterFrame--; }
+                else if (y is Coroutine) { if (((Coroutine)y).done) continue; co.kind = 3; co.waitFor = (Coroutine)y; }
+                return;
+            }
+        }
+
+        static void RunCoroutines(bool endPhase)
+        {
+            s_EndPhase = endPhase;
+            try
+            {
+                foreach (Coroutine co in s_Coroutines.ToArray())
+                {
+                    if (co.done) continue;
+                    if (!Object.Alive(co.owner) || !co.owner.gameObject.activeInHierarchy) { co.done = true; continue; }
+                    bool ready;
+                    switch (co.kind)
+                    {
+                        case 1: ready = !endPhase && Time.frameCount > co.afterFrame && Time.time >= co.until; break;
+                        case 2: ready = endPhase && Time.frameCount > co.afterFrame; break;
+                        case 3: ready = !endPhase && (co.waitFor.done); break;
+                        default: ready = !endPhase && Time.frameCount > co.afterFrame; break;
+                    }
+                    if (ready) Advance(co);
+                }
+                s_Coroutines.RemoveAll(c => c.done);
+            }
+            finally { s_EndPhase = false; }
+        }
+
+        internal static void StopCoroutines(MonoBehaviour owner, Coroutine co, IEnumerator routine)
+        {
+            foreach (Coroutine c in s_Coroutines)
+                if (c.owner == (object)owner && (co == null || c == (object)co) && (routine == null || c.root == routine)) c.done = true;
+        }
+
+        // ---- Invoke ----
+        internal static void AddInvoke(MonoBehaviour owner, string name, float time, float repeat)
+        {
+            s_Invokes.Add(new InvokeEntry { owner = owner, name = name, at = Time.time + Math.Max(0f, time), repeat = repeat });
+        }
+        internal static void CancelInvoke(MonoBehaviour owner, string name)
+        {
+            foreach (InvokeEntry e in s_Invokes) if (e.owner == (object)owner && (name == null || e.name == name)) e.dead = true;
+        }
+        internal static bool IsInvoking(MonoBehaviour owner, string name)
+        {
+            foreach (InvokeEntry e in s_Invokes) if (!e.dead && e.owner == (object)owner && (name == null || e.name == name)) return true;
+            return false;
+        }
+        static void RunInvokes()
+        {
+            foreach (InvokeEntry e in s_Invokes.ToArray())
+            {
+                if (e.dead || e.at > Time.time) continue;
+                if (!Object.Alive(e.owner)) { e.dead = true; continue; }
+                if (e.repeat > 0) e.at += e.repeat; else e.dead = true;
+                if (Messages.Find(e.owner.GetType(), e.name) == null) Debug.LogError("Trying to Invoke method: " + e.owner.GetType().Name + "." + e.name + " couldn't be called.");
+                else Messages.Call(e.owner, e.name);
+            }
+            s_Invokes.RemoveAll(e => e.dead);
+        }
+    }
+
+    public class YieldInstruction { }
+    public sealed class WaitForSeconds : YieldInstruction { internal float m_Seconds; public WaitForSeconds(float seconds) { m_Seconds = seconds; } }
+    public sealed class WaitForEndOfFrame : YieldInstruction { }
+    public sealed class WaitForFixedUpdate : YieldInstruction { }
+    public sealed class Coroutine : YieldInstruction
+    {
+        internal MonoBehaviour owner;
+        internal IEnumerator root;
+        internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+        internal bool done;
+        internal int kind, afterFrame;
+        internal float until;
+        internal Coroutine waitFor;
+    }
+    public abstract class CustomYieldInstruction : IEnumerator
+    {
+        public abstract bool keepWaiting { get; }
+        public object Current { get { return null; } }
+        public bool MoveNext() { return keepWaiting; }
+        public virtual void Reset() { }
+    }
+    public sealed class WaitForSecondsRealtime : CustomYieldInstruction
+    {
+        readonly float m_Until;
+        public WaitForSecondsRealtime(float time) { m_Until = Time.realtimeSinceStartup + time; }
+        public override bool keepWaiting { get { return Time.realtimeSinceStartup < m_Until; } }
+    }
+    public sealed class WaitUntil : CustomYieldInstruction
+    {
+        readonly Func<bool> m_P;
+        public WaitUntil(Func<bool> predicate) { m_P = predicate; }
+        public override bool keepWaiting { get { return !m_P(); } }
+    }
+    public sealed class WaitWhile : CustomYieldInstruction
+    {
+        readonly Func<bool> m_P;
+        public WaitWhile(Func<bool> predicate) { m_P = predicate; }
+        public override bool keepWaiting { get { return m_P(); } }
+    }
+
+    public static class Time
+    {
+        public static float deltaTime { get; private set; }
+        public static float unscaledDeltaTime { get; private set; }
+        public static float time { get; private set; }
+        public static float unscaledTime { get; private set; }
+        public static float timeSinceLevelLoad { get { return time; } }
+        public static float realtimeSinceStartup { get { return unscaledTime; } }
+        public static float timeScale { get; set; } = 1f;
+        public static float fixedDeltaTime { get; set; } = 0.02f;
+        public static float smoothDeltaTime { get { return deltaTime; } }
+        public static int frameCount { get; private set; }
+        internal static void Advance(float dt)
+        {
+            frameCount++;
+            unscaledDeltaTime = dt; deltaTime = dt * timeScale;
+            unscaledTime += dt; time += deltaTime;
+        }
+        internal static void Reset() { deltaTime = unscaledDeltaTime = time = unscaledTime = 0; timeScale = 1; fixedDeltaTime = 0.02f; frameCount = 0; }
+    }
+
+    public static class Debug
+    {
+        static string Str(object m) { return m == null ? "Null" : m.ToString(); }
+        public static void Log(object message) { Engine.Print(Str(message)); }
+        public static void Log(object message, Object context) { Log(message); }
+        public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
+        public static void LogWarning(object message) { Engine.Print("Warning: " + Str(message)); }
+        public static void LogWarning(object message, Object context) { LogWarning(message); }
+        public static void LogWarningFormat(string format, params object[] args) { LogWarning(string.Format(format, args)); }
+        public static void LogError(object message) { string s = Str(message); Engine.errors.Add(s); Engine.Print("Error: " + s); }
+        public static void LogError(object message, Object context) { LogError(message); }
+        public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
+        public static void LogException(Exception exception) { Engine.LogException(exception); }
+        public static void LogException(Exception exception, Object context) { Engine.LogException(exception); }
+        public static void Assert(bool condition) { if (!condition) LogError("Assertion failed"); }
+        public static void Assert(bool condition, object message) { if (!condition) LogError(message); }
+        public static void DrawLine(Vector3 start, Vector3 end) { }
+        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
+    }
+}

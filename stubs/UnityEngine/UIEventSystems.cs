@@ -1,0 +1,60 @@
+// Stand-in for UnityEngine.EventSystems: the pointer handler interfaces, the event data the start
+// command sends to them, and the UIBehaviour base of the UI components.
+
+namespace UnityEngine.EventSystems
+{
+    public interface IEventSystemHandler { }
+    public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
+    public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
+    public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
+    public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
+    public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
+    public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
+
+    public abstract class UIBehaviour : MonoBehaviour
+    {
+        public virtual bool IsActive()
+        {
+            return enabled && gameObject.activeInHierarchy;
+        }
+    }
+
+    public class EventSystem : UIBehaviour
+    {
+        public static EventSystem current { get; set; }
+
+        protected virtual void OnEnable()
+        {
+            if (current == null)
+            {
+                current = this;
+            }
+        }
+
+        protected virtual void OnDisable()
+        {
+            if (current == this)
+            {
+                current = null;
+            }
+        }
+    }
+
+    public class BaseEventData
+    {
+        public BaseEventData(EventSystem eventSystem) { }
+    }
+
+    public class PointerEventData : BaseEventData
+    {
+        public enum InputButton { Left = 0, Right = 1, Middle = 2 }
+
+        public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
+
+        public Vector2 position { get; set; }
+        public Vector2 delta { get; set; }
+        public Vector2 pressPosition { get; set; }
+        public InputButton button { get; set; }
+        public bool dragging { get; set; }
+    }
+}
