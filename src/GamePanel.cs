@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using TJ.DevKit;
-using CoreUtil.Pool;
 using UnityEngine.Events;
 using System.Collections;
 using System.Collections.Generic;

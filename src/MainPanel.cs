@@ -1,4 +1,3 @@
-using Ditto;
 using DG.Tweening;
 using System;
 using System.Collections.Generic;

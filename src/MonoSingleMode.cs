@@ -11,7 +11,7 @@ public class MonoSingleMode<T> : MonoBehaviour where T : Component
     /// <summary>
     /// 单例
     /// </summary>
-    public static T mInstance
+    public static T Instance
     {
         // Order: the cached instance, then the first T in the scene, then a new object named after
         // T. Only the new object survives scene loads; a scene instance goes with its scene and is

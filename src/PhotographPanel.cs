@@ -1,5 +1,4 @@
 using DG.Tweening;
-using LogSystem;
 using UnityEngine;
 using UnityEngine.UI;
     public class PhotographPanel : PanelLogic

@@ -137,11 +137,11 @@ public class RubbishBin : MonoBehaviour
                     p.product.price = 1f;
                     p.product.name = "1元恢复10个垃圾桶";
                     p.product.description = "1元恢复10个垃圾桶";
-                    p.cbi.Add(VELMENEX.DevKit.EventType.发放奖励, () =>
+                    p.cbi.Add(TJ.DevKit.EventType.发放奖励, () =>
                     {
                         GivePayReward();
                     });
-                    p.cbi.Add(VELMENEX.DevKit.EventType.不发奖励, () =>
+                    p.cbi.Add(TJ.DevKit.EventType.不发奖励, () =>
                     {
                     });
                     TJIap.Purchase(p);
@@ -165,11 +165,11 @@ public class RubbishBin : MonoBehaviour
             case RuntimePlatform.Android:
             {
                     TJAds.Param p = new TJAds.Param();
-                    p.cbi.Add(VELMENEX.DevKit.EventType.发放奖励, () =>
+                    p.cbi.Add(TJ.DevKit.EventType.发放奖励, () =>
                     {
                         GiveWatchAdReward();
                     });
-                    p.cbi.Add(VELMENEX.DevKit.EventType.没有广告, () =>
+                    p.cbi.Add(TJ.DevKit.EventType.没有广告, () =>
                     {
                         TJApp.ShowToast("暂无广告，请稍后尝试");
                     });

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using TJ.Sharing;
 
 public class SettlementPanel : PanelLogic
 {
@@ -84,6 +83,7 @@ public class SettlementPanel : PanelLogic
         owned = new Dictionary<int, Text>();
 
         GoOn = this.FindChild<Button>("GoOn");
+        shareHighScore = this.FindChild<Button>("ShareHighScore");
 
         settlementPanelTarget = this.FindChild<RectTransform>("SettlementPanelTarget");
         settlementPanelShareImage = this.FindChild<Image>("SettlementPanelShareImage");

@@ -20,7 +20,7 @@ public class StuffHelper
     /// 关卡----素材列表
     /// </summary>
     public static Dictionary<int, List<StuffInfo>> StuffInfos = new Dictionary<int, List<StuffInfo>>();
-    private static Dictionary<int, int> necessaryMa;
+    private static Dictionary<int, int> necessaryMa = new Dictionary<int, int>();
     public static List<int> ID = new List<int>();
 
     /// <summary>

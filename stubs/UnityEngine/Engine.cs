@@ -220,6 +220,8 @@ namespace UnityEngine
                 if (y is WaitForSeconds) { co.kind = 1; co.until = Time.time + ((WaitForSeconds)y).m_Seconds; }
                 else if (y is WaitForEndOfFrame) { co.kind = 2; if (!s_EndPhase) co.afterFrame--; }
                 else if (y is Coroutine) { if (((Coroutine)y).done) continue; co.kind = 3; co.waitFor = (Coroutine)y; }
+                // Waits that end together resume in the order they were registered.
+                s_Coroutines.Remove(co); s_Coroutines.Add(co);
                 return;
             }
         }

@@ -1,0 +1,32 @@
+using DG.Tweening;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// 加载界面。
+/// </summary>
+public class LoadingPanel : PanelLogic
+{
+    private Slider slider;
+    private Text percent;
+
+    public LoadingPanel()
+        : base("LoadingPanel")
+    { }
+
+    protected override void OnInit()
+    {
+        slider = gameObject.FindChild<Slider>("Slider");
+        percent = gameObject.FindChild<Text>("Percent");
+        slider.value = 0;
+        percent.text = "0%";
+    }
+
+    public void SetPercent(float value, float seconds)
+    {
+        slider.DOValue(value, seconds, false).OnUpdate(() =>
+        {
+            percent.text = (int)(slider.value * 100) + "%";
+        });
+    }
+}

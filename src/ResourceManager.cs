@@ -1,0 +1,37 @@
+using System;
+using UnityEngine;
+
+public class ResourceManager
+{
+    /// <summary>
+    /// "Tables/&lt;name&gt;": builds the &lt;name&gt;Data table from the text asset and calls back with
+    /// it as args[0]. Nothing is called back when the file or the table class is missing.
+    /// </summary>
+    public static void LoadRes(string path, Action<object[]> callback)
+    {
+        string name = path.Substring(path.LastIndexOf('/') + 1);
+        TextAsset text = Resources.Load<TextAsset>(path);
+        Type type = GetTableType(name + "Data");
+        if (text == null || type == null)
+        {
+            Debug.LogErrorFormat("Can't load table {0}", path);
+            return;
+        }
+        TemplateData table = (TemplateData)ScriptableObject.CreateInstance(type);
+        table.Build(text);
+        table.name = name;
+        callback(new object[] { table });
+    }
+
+    private static Type GetTableType(string typeName)
+    {
+        foreach (Type type in typeof(ResourceManager).Assembly.GetTypes())
+        {
+            if (type.Name == typeName && typeof(TemplateData).IsAssignableFrom(type))
+            {
+                return type;
+            }
+        }
+        return null;
+    }
+}

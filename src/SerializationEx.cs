@@ -1,0 +1,26 @@
+using System;
+using System.Collections.Generic;
+
+/// <summary>
+/// JsonUtility.FromJson读回Serialization写的键、值列表，再转回字典
+/// </summary>
+[Serializable]
+public class SerializationEx<TKey, TValue>
+{
+    public List<TKey> keys;
+    public List<TValue> values;
+
+    public Dictionary<TKey, TValue> ToDictionary()
+    {
+        Dictionary<TKey, TValue> dict = new Dictionary<TKey, TValue>();
+        if (keys == null || values == null)
+        {
+            return dict;
+        }
+        for (int i = 0; i < keys.Count && i < values.Count; i++)
+        {
+            dict[keys[i]] = values[i];
+        }
+        return dict;
+    }
+}
