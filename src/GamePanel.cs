@@ -343,7 +343,6 @@ public class GamePanel:PanelLogic{
     TargetStuff addStuff = null;
     void CheckStuffs()
     {
-        addStuff = null;
         int tempkey = 0;
         // Only the first reached threshold in enumeration order is taken per call, so one score
         // jump past several thresholds awards one of them now and leaves the rest in targetCount
@@ -544,8 +543,8 @@ public class GamePanel:PanelLogic{
             currentScoreInfo = new GameScoreInfo();
             // Past the last configured score band, bands are synthesized in 900-point steps
             // starting at 3101; integer division floors the offset. Example: score 4500 gives
-            // (4500-3100)/900 = 1, so Min = 4001 and Max = 4900.
-            currentScoreInfo.Min = 3101 + (Global.Score - 3100) / 900 * 900;
+            // (4500-3101)/900 = 1, so Min = 4001 and Max = 4900.
+            currentScoreInfo.Min = 3101 + (Global.Score - 3101) / 900 * 900;
             currentScoreInfo.Max = currentScoreInfo.Min + 899;
             // The three thresholds sit 300, 600 and 900 points into the synthesized band, so for
             // Min 4001 they are 4300, 4600 and 4900; the last one equals Max.

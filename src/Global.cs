@@ -49,6 +49,7 @@ public class Global : MonoBehaviour
             Reset();
             Launch.restart = false;
             PlayerPrefs.SetInt("restart", 0);
+            PlayerPrefs.SetInt("revievcount", 1);
         }
         highScore = false;
         GamePanel.instance.AfterLoadAll();

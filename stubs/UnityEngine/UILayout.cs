@@ -1,6 +1,7 @@
 // Stand-in for Unity's canvas components (Canvas, CanvasGroup, CanvasScaler, GraphicRaycaster) and
 // UnityEngine.UI's GridLayoutGroup: they hold their settings; the start command reads them
-// (a disabled GraphicRaycaster refuses clicks on its panel). Children are not laid out.
+// (a disabled GraphicRaycaster refuses clicks on its panel). The grid places its active children
+// in cells, row by row from the upper left, aligned in its rect by childAlignment.
 using UnityEngine.EventSystems;
 
 namespace UnityEngine
@@ -71,5 +72,32 @@ namespace UnityEngine.UI
         public Vector2 spacing { get { return m_Spacing; } set { m_Spacing = value; } }
         public Constraint constraint { get { return m_Constraint; } set { m_Constraint = value; } }
         public int constraintCount { get { return m_ConstraintCount; } set { m_ConstraintCount = value; } }
+
+        void LateUpdate()
+        {
+            var children = new System.Collections.Generic.List<Transform>();
+            foreach (Transform child in transform)
+            {
+                if (child.gameObject.activeSelf) children.Add(child);
+            }
+            if (children.Count == 0) return;
+            Vector2 size = ((RectTransform)transform).sizeDelta;
+            Vector2 step = m_CellSize + m_Spacing;
+            int columns;
+            if (m_Constraint == Constraint.FixedColumnCount) columns = m_ConstraintCount;
+            else if (m_Constraint == Constraint.FixedRowCount) columns = Mathf.CeilToInt(children.Count / (float)m_ConstraintCount);
+            else columns = Mathf.FloorToInt((size.x + m_Spacing.x) / step.x);
+            columns = Mathf.Clamp(columns, 1, children.Count);
+            int rows = Mathf.CeilToInt(children.Count / (float)columns);
+            Vector2 used = new Vector2(columns * step.x - m_Spacing.x, rows * step.y - m_Spacing.y);
+            int anchor = (int)m_ChildAlignment;
+            float left = -size.x / 2 + (size.x - used.x) * (anchor % 3) / 2f;
+            float top = size.y / 2 - (size.y - used.y) * (anchor / 3) / 2f;
+            for (int i = 0; i < children.Count; i++)
+            {
+                children[i].localPosition = new Vector3(left + (i % columns) * step.x + m_CellSize.x / 2,
+                    top - (i / columns) * step.y - m_CellSize.y / 2, children[i].localPosition.z);
+            }
+        }
     }
 }
