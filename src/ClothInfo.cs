@@ -52,7 +52,7 @@ public class ClothInfoData : TemplateDict<int, ClothInfo>
         }
         Visit((ClothInfo info) =>
         {
-            if (info.Gender == (int)Gender.FEMALE && femaleCloth.ContainsKey(info.Level))
+            if (info.Gender == (int)Gender.FEMALE)
             {
                 femaleCloth[info.Level].Add(info);
             }

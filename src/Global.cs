@@ -36,11 +36,6 @@ public class Global : MonoBehaviour
 
     public Text scoreText;
 
-    void Awake()
-    {
-        HasRemoveAd = Player.instance.NoAD;
-    }
-
     void Start()
     {
         bool fresh = Launch.restart || PlayerPrefs.GetInt("restart", 0) == 1 || !Grid.LoadAll();
@@ -97,8 +92,6 @@ public class Global : MonoBehaviour
     public void Back()
     {
         Grid.SaveAll();
-        Launch.restart = false;
-        PlayerPrefs.SetInt("restart", 0);
         GamePanel.instance.Back();
     }
 }

@@ -136,7 +136,7 @@ public class Grid : MonoBehaviour
     public static bool LoadAll()
     {
         string[] data = PlayerPrefs.GetString(SaveKey, string.Empty).Split(';');
-        if (data.Length != 4 || data[3].Length != 37) return false;
+        if (data.Length != 4) return false;
         int i = 0;
         foreach (Grid grid in Grids)
         {

@@ -37,7 +37,6 @@ public class GuidePanel : PanelLogic
         guides = new List<Guide>(TemplateManager.GetTemplateData<GuideData>().QueryAll(g => g.Group == group));
         guides.Sort((a, b) => a.ID.CompareTo(b.ID));
         index = -1;
-        Player.instance.guiding = true;
         Next();
     }
 

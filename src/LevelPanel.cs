@@ -37,10 +37,7 @@ public class LevelPanel : PanelLogic
         SoundManager.Play(SoundManager.SoundType.rotate);
         level = lv;
         PlayerPrefs.SetInt("level", lv);
-        if (MainPanel.instance != null)
-        {
-            MainPanel.instance.SendMessage("SetLevel");
-        }
+        MainPanel.instance.SendMessage("SetLevel");
         HideSelf();
     }
 }

@@ -18,8 +18,6 @@ public class LoadingPanel : PanelLogic
     {
         slider = gameObject.FindChild<Slider>("Slider");
         percent = gameObject.FindChild<Text>("Percent");
-        slider.value = 0;
-        percent.text = "0%";
     }
 
     public void SetPercent(float value, float seconds)

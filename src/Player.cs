@@ -64,10 +64,6 @@ public class Player
         {
             new CSData().Save();
             data = SaveLoad.LoadData(typeof(CSData)) as CSData;
-            if (data == null)
-            {
-                data = new CSData();
-            }
         }
         if (data.maxLevel < (int)Level.primary)
         {
@@ -202,7 +198,7 @@ public class Player
             while (data.maxLevel < (int)Level.highClass)
             {
                 LevelInfo info = TemplateManager.GetTemplateData<LevelInfoData>().GetTemplate(data.maxLevel);
-                if (info == null || data.exp < info.MaxExp)
+                if (data.exp < info.MaxExp)
                 {
                     break;
                 }
@@ -252,7 +248,7 @@ public class Player
     /// </summary>
     public void CostItem(ClothInfo info, Action then)
     {
-        if (allClothes.Contains(info.ID) || doingClothes.ContainsKey(info.ID) || !IsEnough(info))
+        if (!IsEnough(info))
         {
             return;
         }
@@ -276,20 +272,6 @@ public class Player
     /// </summary>
     public void WatchAdGetItem(ClothInfo info, Action then)
     {
-        WatchAdDo(info, then);
-    }
-
-    public void WatchAdCollet(ClothInfo info, Action then)
-    {
-        WatchAdDo(info, then);
-    }
-
-    private void WatchAdDo(ClothInfo info, Action then)
-    {
-        if (allClothes.Contains(info.ID) || doingClothes.ContainsKey(info.ID))
-        {
-            return;
-        }
         Ads.ins.ShowReward(() =>
         {
             StartDoing(info);
@@ -298,6 +280,11 @@ public class Player
                 then();
             }
         });
+    }
+
+    public void WatchAdCollet(ClothInfo info, Action then)
+    {
+        WatchAdGetItem(info, then);
     }
 
     private void StartDoing(ClothInfo info)
@@ -606,28 +593,16 @@ public class Player
     #region 插屏
     public void CheckEntergameAD()
     {
-        ShowNormal();
+        //华为渠道不展示插屏广告
+        if (!Global.HasRemoveAd && !TJApp.channel.Equals("huawei"))
+        {
+            Ads.ins.ShowNormal();
+        }
     }
 
     public void CheckBackMainAD()
     {
-        ShowNormal();
-    }
-
-    private void ShowNormal()
-    {
-        if (NoAD || Global.HasRemoveAd)
-        {
-            return;
-        }
-        if (TJApp.channel.Equals("huawei"))
-        {
-            //华为渠道不展示插屏广告
-        }
-        else
-        {
-            Ads.ins.ShowNormal();
-        }
+        CheckEntergameAD();
     }
     #endregion
 }

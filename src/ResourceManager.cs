@@ -5,19 +5,13 @@ public class ResourceManager
 {
     /// <summary>
     /// "Tables/&lt;name&gt;": builds the &lt;name&gt;Data table from the text asset and calls back with
-    /// it as args[0]. Nothing is called back when the file or the table class is missing.
+    /// it as args[0].
     /// </summary>
     public static void LoadRes(string path, Action<object[]> callback)
     {
         string name = path.Substring(path.LastIndexOf('/') + 1);
         TextAsset text = Resources.Load<TextAsset>(path);
-        Type type = GetTableType(name + "Data");
-        if (text == null || type == null)
-        {
-            Debug.LogErrorFormat("Can't load table {0}", path);
-            return;
-        }
-        TemplateData table = (TemplateData)ScriptableObject.CreateInstance(type);
+        TemplateData table = (TemplateData)ScriptableObject.CreateInstance(GetTableType(name + "Data"));
         table.Build(text);
         table.name = name;
         callback(new object[] { table });

@@ -13,11 +13,7 @@ public class SerializationEx<TKey, TValue>
     public Dictionary<TKey, TValue> ToDictionary()
     {
         Dictionary<TKey, TValue> dict = new Dictionary<TKey, TValue>();
-        if (keys == null || values == null)
-        {
-            return dict;
-        }
-        for (int i = 0; i < keys.Count && i < values.Count; i++)
+        for (int i = 0; i < keys.Count; i++)
         {
             dict[keys[i]] = values[i];
         }

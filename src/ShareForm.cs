@@ -19,9 +19,6 @@ public class ShareForm : MonoBehaviour
         Texture2D tex = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, false);
         tex.ReadPixels(rect, 0, 0);
         tex.Apply();
-        if (image != null)
-        {
-            image.sprite = Sprite.Create(tex, rect, Vector2.zero);
-        }
+        image.sprite = Sprite.Create(tex, rect, Vector2.zero);
     }
 }

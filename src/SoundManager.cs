@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -27,7 +26,6 @@ public class SoundManager : MonoBehaviour
     }
 
     private static SoundManager instance;
-    private static Dictionary<string, AudioClip> clips = new Dictionary<string, AudioClip>();
 
     private AudioSource bgSource;
     private AudioSource effectSource;
@@ -38,7 +36,6 @@ public class SoundManager : MonoBehaviour
         {
             if (instance == null)
             {
-                clips.Clear();
                 GameObject go = new GameObject("SoundManager");
                 DontDestroyOnLoad(go);
                 instance = go.AddComponent<SoundManager>();
@@ -61,11 +58,7 @@ public class SoundManager : MonoBehaviour
         {
             return;
         }
-        AudioClip clip = GetClip(type.ToString());
-        if (clip != null)
-        {
-            Instance.effectSource.PlayOneShot(clip);
-        }
+        Instance.effectSource.PlayOneShot(GetClip(type.ToString()));
     }
 
     public static void ChangeBGSound(BGType type)
@@ -87,12 +80,6 @@ public class SoundManager : MonoBehaviour
 
     private static AudioClip GetClip(string name)
     {
-        AudioClip clip;
-        if (!clips.TryGetValue(name, out clip))
-        {
-            clip = Resources.Load<AudioClip>("Sound/" + name);
-            clips[name] = clip;
-        }
-        return clip;
+        return Resources.Load<AudioClip>("Sound/" + name);
     }
 }

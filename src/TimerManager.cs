@@ -80,14 +80,7 @@ public static class TimerManager
             {
                 continue;
             }
-            try
-            {
-                timer.callback(new object[0]);
-            }
-            catch (Exception e)
-            {
-                Debug.LogException(e);
-            }
+            timer.callback(new object[0]);
         }
     }
 }

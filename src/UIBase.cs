@@ -29,33 +29,18 @@ public class UIBase : MonoBehaviour
     /// <param name="shortcutTime">这段时间内的再次点击不响应</param>
     public void BindButton(string childName, Action action, ButtonAniType aniType = ButtonAniType.none, bool inScroll = false, float shortcutTime = 0.3f)
     {
-        Button button = gameObject.FindChild<Button>(childName);
-        if (button == null)
-        {
-            Debug.LogError("BindButton: " + name + " has no button " + childName);
-            return;
-        }
-        BindButton(button, action, aniType, inScroll, shortcutTime);
+        BindButton(gameObject.FindChild<Button>(childName), action, aniType, inScroll, shortcutTime);
     }
 
     public void BindButton(Button button, Action action, ButtonAniType aniType = ButtonAniType.none, bool inScroll = false, float shortcutTime = 0.3f)
     {
-        if (button == null)
-        {
-            Debug.LogError("BindButton: null button in " + name);
-            return;
-        }
         float lastClick = float.MinValue;
         button.onClick.RemoveAllListeners();
         button.onClick.AddListener(() =>
         {
-            if (inScroll)
+            if (inScroll && button.GetComponentInParent<SliderControl>().isMoving)
             {
-                SliderControl scroll = button.GetComponentInParent<SliderControl>();
-                if (scroll != null && scroll.isMoving)
-                {
-                    return;
-                }
+                return;
             }
             if (Time.unscaledTime - lastClick < shortcutTime)
             {
@@ -105,13 +90,7 @@ public class UIBase : MonoBehaviour
     /// </summary>
     public void FindMaterial(Transform root)
     {
-        foreach (UIImage image in root.GetComponentsInChildren<UIImage>(true))
-        {
-            if (!materialImages.Contains(image))
-            {
-                materialImages.Add(image);
-            }
-        }
+        materialImages.AddRange(root.GetComponentsInChildren<UIImage>(true));
     }
 
     public void DestoryImageMaterial()

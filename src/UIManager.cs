@@ -23,13 +23,7 @@ public static class UIManager
         if (panel == null)
         {
             string panelName = typeof(T).Name;
-            GameObject prefab = Resources.Load<GameObject>("UI/" + panelName);
-            if (prefab == null)
-            {
-                Debug.LogError("UIManager: no view UI/" + panelName);
-                return null;
-            }
-            GameObject go = UnityEngine.Object.Instantiate(prefab);
+            GameObject go = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("UI/" + panelName));
             go.name = panelName;
             go.transform.SetParent(UICanvas.instance.transform, false);
             panel = go.AddComponent<T>();
@@ -64,10 +58,6 @@ public static class UIManager
 
     public static void HidePanel(PanelLogic panel)
     {
-        if (panel == null)
-        {
-            return;
-        }
         panel.Close();
         panel.gameObject.SetActive(false);
         if (topPanels.Remove(panel))

@@ -33,24 +33,11 @@ public static class UtilTools
     }
 
     /// <summary>
-    /// "x,y,z"（也可用;或|分隔）转为Vector3，缺少的分量为0
+    /// "x,y,z"转为Vector3
     /// </summary>
     public static Vector3 ParseVector3(string str)
     {
-        Vector3 v = Vector3.zero;
-        if (string.IsNullOrEmpty(str))
-        {
-            return v;
-        }
-        string[] parts = str.Trim('(', ')', ' ').Split(',', ';', '|');
-        for (int i = 0; i < parts.Length && i < 3; i++)
-        {
-            float f;
-            if (float.TryParse(parts[i].Trim(), NumberStyles.Float, CultureInfo.InvariantCulture, out f))
-            {
-                v[i] = f;
-            }
-        }
-        return v;
+        string[] parts = str.Split(',');
+        return new Vector3(float.Parse(parts[0], CultureInfo.InvariantCulture), float.Parse(parts[1], CultureInfo.InvariantCulture), float.Parse(parts[2], CultureInfo.InvariantCulture));
     }
 }

@@ -29,11 +29,14 @@ namespace DG.Tweening
                 (a, b, k) => (int)Math.Round(a + (b - a) * (double)k));
         }
 
+        static DOTween()
+        {
+            Engine.afterUpdate += Update;
+        }
+
         internal static void Add(Tween t)
         {
             DropAfterReset();
-            Engine.afterUpdate -= Update;
-            Engine.afterUpdate += Update;
             active.Add(t);
         }
 
@@ -51,7 +54,6 @@ namespace DG.Tweening
         static void Update()
         {
             DropAfterReset();
-            if (active.Count == 0) return;
             foreach (Tween t in active.ToArray())
             {
                 if (t.killed || t.nested) continue;
@@ -80,14 +82,12 @@ namespace DG.Tweening
             }
         }
 
-        internal static int Kill(object target, bool complete)
+        internal static int Kill(object target)
         {
             int n = 0;
-            foreach (Tween t in active.ToArray())
+            foreach (Tween t in active)
             {
-                if (t.killed) continue;
-                if (ReferenceEquals(t.target, target)) { t.Kill(complete); n++; }
-                else if (t is Sequence && ((Sequence)t).Holds(target, complete)) n++;
+                if (!t.killed && ReferenceEquals(t.target, target)) { t.Kill(); n++; }
             }
             return n;
         }

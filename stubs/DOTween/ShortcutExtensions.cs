@@ -8,9 +8,6 @@ namespace DG.Tweening
     public static class ShortcutExtensions
     {
         static float F(float a, float b, float k) { return a + (b - a) * k; }
-        static Vector3 V3(Vector3 a, Vector3 b, float k) { return new Vector3(F(a.x, b.x, k), F(a.y, b.y, k), F(a.z, b.z, k)); }
-        static Vector2 V2(Vector2 a, Vector2 b, float k) { return new Vector2(F(a.x, b.x, k), F(a.y, b.y, k)); }
-        static Vector3 Round(Vector3 v) { return new Vector3((float)Math.Round(v.x), (float)Math.Round(v.y), (float)Math.Round(v.z)); }
 
         static Color C(Color a, Color b, float k)
         {
@@ -43,12 +40,12 @@ namespace DG.Tweening
 
         public static Tweener DOMove(this Transform target, Vector3 endValue, float duration)
         {
-            return new TweenerCore<Vector3>(target, () => target.position, v => target.position = v, endValue, duration, V3);
+            return new TweenerCore<Vector3>(target, () => target.position, v => target.position = v, endValue, duration, Vector3.Lerp);
         }
 
         public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
         {
-            return new TweenerCore<Vector3>(target, () => target.localPosition, v => target.localPosition = snapping ? Round(v) : v, endValue, duration, V3);
+            return new TweenerCore<Vector3>(target, () => target.localPosition, v => target.localPosition = v, endValue, duration, Vector3.Lerp);
         }
 
         public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration)
@@ -63,7 +60,7 @@ namespace DG.Tweening
 
         public static Tweener DOScale(this Transform target, Vector3 endValue, float duration)
         {
-            return new TweenerCore<Vector3>(target, () => target.localScale, v => target.localScale = v, endValue, duration, V3);
+            return new TweenerCore<Vector3>(target, () => target.localScale, v => target.localScale = v, endValue, duration, Vector3.Lerp);
         }
 
         public static Tweener DOScale(this Transform target, float endValue, float duration)
@@ -79,7 +76,7 @@ namespace DG.Tweening
                 Vector3 s = target.eulerAngles;
                 to = new Vector3(Angle(s.x, endValue.x), Angle(s.y, endValue.y), Angle(s.z, endValue.z));
                 return s;
-            }, v => target.rotation = Quaternion.Euler(v), endValue, duration, (a, b, k) => V3(a, to, k));
+            }, v => target.rotation = Quaternion.Euler(v), endValue, duration, (a, b, k) => Vector3.Lerp(a, to, k));
         }
 
         public static Tweener DORotateQuaternion(this Transform target, Quaternion endValue, float duration)
@@ -87,14 +84,14 @@ namespace DG.Tweening
             return new TweenerCore<Quaternion>(target, () => target.rotation, v => target.rotation = v, endValue, duration, Slerp);
         }
 
-        public static Tweener DOShakeScale(this Transform target, float duration, float strength = 1, int vibrato = 10, float randomness = 90)
+        public static Tweener DOShakeScale(this Transform target, float duration, float strength, int vibrato, float randomness)
         {
             return new ShakeTweener(target, duration, strength, vibrato);
         }
 
         public static Tweener DOSizeDelta(this RectTransform target, Vector2 endValue, float duration)
         {
-            return new TweenerCore<Vector2>(target, () => target.sizeDelta, v => target.sizeDelta = v, endValue, duration, V2);
+            return new TweenerCore<Vector2>(target, () => target.sizeDelta, v => target.sizeDelta = v, endValue, duration, Vector2.Lerp);
         }
 
         public static Tweener DOFade(this CanvasGroup target, float endValue, float duration)
@@ -119,12 +116,12 @@ namespace DG.Tweening
 
         public static Tweener DOValue(this Slider target, float endValue, float duration, bool snapping = false)
         {
-            return new TweenerCore<float>(target, () => target.value, v => target.value = snapping ? (float)Math.Round(v) : v, endValue, duration, F);
+            return new TweenerCore<float>(target, () => target.value, v => target.value = v, endValue, duration, F);
         }
 
-        public static int DOKill(this Component target, bool complete = false)
+        public static int DOKill(this Component target)
         {
-            return DOTween.Kill(target, complete);
+            return DOTween.Kill(target);
         }
     }
 
@@ -139,7 +136,7 @@ namespace DG.Tweening
 
         public static T SetLoops<T>(this T t, int loops, LoopType loopType = LoopType.Restart) where T : Tween
         {
-            t.loops = loops < 0 ? -1 : Math.Max(1, loops);
+            t.loops = loops;
             t.loopType = loopType;
             return t;
         }

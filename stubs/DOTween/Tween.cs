@@ -28,28 +28,15 @@ namespace DG.Tweening
             DOTween.Add(this);
         }
 
-        public void Kill(bool complete = false)
+        public void Kill()
         {
-            if (killed) return;
-            if (complete) Complete();
             killed = true;
-        }
-
-        internal virtual void Complete()
-        {
-            if (!started) { started = true; Startup(); }
-            Goto(1f, loops < 0 ? 0 : loops - 1);
-            killed = true;
-            Fire(onComplete);
         }
 
         internal bool TargetDestroyed()
         {
             UnityEngine.Object o = target as UnityEngine.Object;
-            if (ReferenceEquals(o, null)) return false;
-            if (o == null) return true;
-            Component c = o as Component;
-            return c != null && c.gameObject == null;
+            return !ReferenceEquals(o, null) && o == null;
         }
 
         internal virtual void Startup() { }
@@ -64,7 +51,6 @@ namespace DG.Tweening
         // Advances the tween by dt seconds; true once it is finished or killed.
         internal virtual bool Advance(float dt)
         {
-            if (killed) return true;
             if (!started)
             {
                 if (delay > 0)
@@ -76,12 +62,6 @@ namespace DG.Tweening
                 }
                 started = true;
                 Startup();
-            }
-            if (duration <= 0)
-            {
-                Goto(1f, 0);
-                Finish();
-                return true;
             }
             position += dt;
             while (position >= duration)
@@ -102,7 +82,7 @@ namespace DG.Tweening
             return killed;
         }
 
-        internal void Finish()
+        void Finish()
         {
             Fire(onUpdate);
             Fire(onStepComplete);
@@ -110,14 +90,14 @@ namespace DG.Tweening
             killed = true;
         }
 
-        internal static void Fire(TweenCallback cb)
+        static void Fire(TweenCallback cb)
         {
             if (cb == null) return;
             try { cb(); }
             catch (Exception e) { Engine.LogException(e); }
         }
 
-        internal static float Evaluate(Ease ease, float t)
+        static float Evaluate(Ease ease, float t)
         {
             switch (ease)
             {
@@ -135,7 +115,6 @@ namespace DG.Tweening
 
         public Tweener ChangeStartValue(object newStartValue, float newDuration = -1)
         {
-            if (newDuration > 0) duration = newDuration;
             SetStart(newStartValue);
             return this;
         }
@@ -143,13 +122,13 @@ namespace DG.Tweening
         internal abstract void SetStart(object value);
     }
 
-    internal sealed class TweenerCore<T> : Tweener
+    internal class TweenerCore<T> : Tweener
     {
         readonly Func<T> getter;
         readonly Action<T> setter;
         readonly Func<T, T, float, T> lerp;
         readonly T end;
-        T start;
+        protected T start;
         bool startSet;
 
         public TweenerCore(object target, Func<T> getter, Action<T> setter, T end, float duration, Func<T, T, float, T> lerp)
@@ -163,10 +142,8 @@ namespace DG.Tweening
 
         internal override void SetStart(object value)
         {
-            start = value is T ? (T)value : (T)Convert.ChangeType(value, typeof(T));
+            start = (T)value;
             startSet = true;
-            position = 0;
-            completedLoops = 0;
             setter(start);
         }
 
@@ -182,32 +159,21 @@ namespace DG.Tweening
     }
 
     // Random offsets around the value read at start, shrinking to nothing by the end of each loop.
-    internal sealed class ShakeTweener : Tweener
+    internal sealed class ShakeTweener : TweenerCore<Vector3>
     {
         readonly Transform t;
         readonly float strength;
         readonly int steps;
-        Vector3 origin;
         Vector3[] points;
         int pointsLoop = -1;
 
-        public ShakeTweener(Transform t, float duration, float strength, int vibrato) : base(t, duration)
+        public ShakeTweener(Transform t, float duration, float strength, int vibrato)
+            : base(t, () => t.localScale, v => t.localScale = v, Vector3.zero, duration, null)
         {
             this.t = t;
             this.strength = strength;
             steps = Math.Max(2, (int)(vibrato * duration));
             ease = Ease.Linear;
-        }
-
-        internal override void SetStart(object value)
-        {
-            origin = (Vector3)value;
-            t.localScale = origin;
-        }
-
-        internal override void Startup()
-        {
-            origin = t.localScale;
         }
 
         internal override void Apply(float k, int loop)
@@ -226,7 +192,7 @@ namespace DG.Tweening
             int n = Math.Min((int)f, steps - 1);
             Vector3 a = points[n], b = points[n + 1];
             float w = f - n;
-            t.localScale = new Vector3(origin.x + a.x + (b.x - a.x) * w, origin.y + a.y + (b.y - a.y) * w, origin.z + a.z + (b.z - a.z) * w);
+            t.localScale = new Vector3(start.x + a.x + (b.x - a.x) * w, start.y + a.y + (b.y - a.y) * w, start.z + a.z + (b.z - a.z) * w);
         }
     }
 
@@ -245,18 +211,6 @@ namespace DG.Tweening
 
         internal override bool Advance(float dt)
         {
-            if (killed) return true;
-            if (!started)
-            {
-                if (delay > 0)
-                {
-                    delay -= dt;
-                    if (delay > 0) return false;
-                    dt = -delay;
-                    delay = 0;
-                }
-                started = true;
-            }
             float from = position;
             position += dt;
             bool done = true;
@@ -267,24 +221,8 @@ namespace DG.Tweening
                 if (position < item.Key) { done = false; continue; }
                 if (!DOTween.Step(c, position - Math.Max(from, item.Key))) done = false;
             }
-            if (done) Finish();
-            else Fire(onUpdate);
-            return killed;
-        }
-
-        internal override void Complete()
-        {
-            foreach (KeyValuePair<float, Tween> item in items) item.Value.Kill(true);
-            killed = true;
-            Fire(onComplete);
-        }
-
-        internal bool Holds(object target, bool complete)
-        {
-            bool any = false;
-            foreach (KeyValuePair<float, Tween> item in items)
-                if (!item.Value.killed && ReferenceEquals(item.Value.target, target)) { item.Value.Kill(complete); any = true; }
-            return any;
+            killed = done;
+            return done;
         }
     }
 }

@@ -30,13 +30,13 @@ namespace TJ.DevKit
         internal void Raise(EventType type)
         {
             Delegate d;
-            if (map.TryGetValue(type, out d) && d is Action) ((Action)d)();
+            if (map.TryGetValue(type, out d)) ((Action)d)();
         }
 
         internal void Raise<T>(EventType type, T arg)
         {
             Delegate d;
-            if (map.TryGetValue(type, out d) && d is Action<T>) ((Action<T>)d)(arg);
+            if (map.TryGetValue(type, out d)) ((Action<T>)d)(arg);
         }
     }
 

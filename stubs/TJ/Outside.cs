@@ -5,11 +5,8 @@ public class TjminiCon
 {
     public static readonly TjminiCon instance = new TjminiCon();
 
-    public static int showCount;
-
     public void StartShow()
     {
-        showCount++;
         Debug.Log("[TjminiCon] cross-promotion popup");
     }
 }

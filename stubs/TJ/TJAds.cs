@@ -22,8 +22,7 @@ public static class TJAds
     // Test switch: no ad to show, ShowReward answers 没有广告.
     public static bool noAd;
 
-    public static int normalCount, rewardCount, bannerCount, removeBannerCount;
-    public static Place lastBannerPlace;
+    public static int normalCount;
 
     public static void ShowNormal(Param param)
     {
@@ -33,7 +32,6 @@ public static class TJAds
 
     public static void ShowReward(Param param)
     {
-        rewardCount++;
         if (noAd)
         {
             Debug.Log("[TJAds] reward video: no ad");
@@ -47,14 +45,11 @@ public static class TJAds
 
     public static void ShowBanner(Param param)
     {
-        bannerCount++;
-        lastBannerPlace = param.place;
         Debug.Log("[TJAds] banner " + param.place);
     }
 
     public static void RemoveBanner(Param param)
     {
-        removeBannerCount++;
         Debug.Log("[TJAds] banner removed");
     }
 }

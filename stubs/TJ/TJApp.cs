@@ -6,8 +6,7 @@ using UnityEngine;
 public static class TJApp
 {
     // Store channel, from env TJ_CHANNEL ("huawei" is the one the game treats specially).
-    public static string channel = string.IsNullOrEmpty(Environment.GetEnvironmentVariable("TJ_CHANNEL"))
-        ? "default" : Environment.GetEnvironmentVariable("TJ_CHANNEL");
+    public static string channel = Environment.GetEnvironmentVariable("TJ_CHANNEL") ?? "default";
 
     public static void ShowToast(string text)
     {
@@ -22,7 +21,7 @@ public static class TJCfg
     // The config is local, so it is there at once.
     public static void WaitForData(Action callback)
     {
-        if (callback != null) callback();
+        callback();
     }
 }
 
@@ -34,11 +33,8 @@ public static class TJGsa
         public Dictionary<string, string> dic = new Dictionary<string, string>();
     }
 
-    public static readonly List<Param> events = new List<Param>();
-
     public static void Event(Param param)
     {
-        events.Add(param);
         string extra = "";
         foreach (KeyValuePair<string, string> kv in param.dic) extra += " " + kv.Key + "=" + kv.Value;
         Debug.Log("[TJGsa] " + param.id + extra);

@@ -1,6 +1,5 @@
 // Stands in for the TJ SDK's purchase service: no store here, so a purchase is never paid unless a test says so.
 using System.Collections.Generic;
-using TJ.DevKit;
 using UnityEngine;
 
 public static class TJIap
@@ -13,12 +12,10 @@ public static class TJIap
     public static bool testPaid;
 
     public static int purchaseCount;
-    public static TJ.IAP.Param lastPurchase;
 
     public static void Purchase(TJ.IAP.Param param)
     {
         purchaseCount++;
-        lastPurchase = param;
         Debug.Log("[TJIap] purchase " + param.product.name + " " + param.product.price + (testPaid ? ": paid" : ": not paid"));
         param.cbi.Raise(testPaid ? TJ.DevKit.EventType.发放奖励 : TJ.DevKit.EventType.不发奖励);
     }

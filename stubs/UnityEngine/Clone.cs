@@ -13,7 +13,7 @@ namespace UnityEngine
         const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
         static readonly Assembly Engine_ = typeof(Object).Assembly;
 
-        internal static Object Clone(Object original, Transform parent, bool worldStays, Vector3? pos, Quaternion? rot)
+        internal static Object Clone(Object original)
         {
             if (!Object.Alive(original)) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject src = original as GameObject;
@@ -34,15 +34,8 @@ namespace UnityEngine
             GameObject root = t.gameObject;
             root.name = src.name + "(Clone)";
             root.m_IsAsset = false;
-            if (parent != null) { t.m_Parent = parent; parent.m_Children.Add(t); }
-            else Engine.sceneRoots.Add(root);
-            if (pos.HasValue) { t.position = pos.Value; t.rotation = rot.Value; }
-            else if (parent == null || worldStays)
-            {
-                t.position = srcT.position; t.rotation = srcT.rotation;
-                Vector3 ls = srcT.lossyScale, ps = parent == null ? Vector3.one : parent.lossyScale;
-                t.m_LocalScale = new Vector3(ps.x == 0 ? 0 : ls.x / ps.x, ps.y == 0 ? 0 : ls.y / ps.y, ps.z == 0 ? 0 : ls.z / ps.z);
-            }
+            Engine.sceneRoots.Add(root);
+            t.position = srcT.position; t.rotation = srcT.rotation; t.m_LocalScale = srcT.lossyScale;
             Engine.SyncTree(t);
             return remap(original);
         }
@@ -51,7 +44,7 @@ namespace UnityEngine
         {
             GameObject src = srcT.gameObject;
             var go = new GameObject(src.name, true, srcT is RectTransform ? new[] { typeof(RectTransform) } : null);
-            go.m_ActiveSelf = src.m_ActiveSelf; go.tag = src.tag; go.layer = src.layer;
+            go.m_ActiveSelf = src.m_ActiveSelf;
             Transform t = go.transform;
             t.CopyFrom(srcT);
             map[src] = go; map[srcT] = t;

@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -20,11 +19,11 @@ namespace UnityEngine
         static readonly List<Behaviour> s_Behaviours = new List<Behaviour>();
         static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
         static readonly List<InvokeEntry> s_Invokes = new List<InvokeEntry>();
-        static readonly List<KeyValuePair<Object, float>> s_Pending = new List<KeyValuePair<Object, float>>();
+        static readonly List<Object> s_Pending = new List<Object>();
         static readonly HashSet<Object> s_Destroying = new HashSet<Object>();
         static bool s_EndPhase;
 
-        class InvokeEntry { public MonoBehaviour owner; public string name; public float at, repeat; public bool dead; }
+        class InvokeEntry { public MonoBehaviour owner; public string name; public float at; public bool dead; }
 
         public static void LogException(Exception e)
         {
@@ -54,7 +53,6 @@ namespace UnityEngine
 
         public static void Reset()
         {
-            s_Pending.Clear();
             for (int i = 0; i < 10 && sceneRoots.Count > 0; i++)
                 foreach (GameObject g in sceneRoots.ToArray()) DestroyNow(g);
             sceneRoots.Clear();
@@ -81,7 +79,7 @@ namespace UnityEngine
             if (!g.activeInHierarchy)
             {
                 if (b.m_Running) { b.m_Running = false; Messages.Call(b, "OnDisable"); }
-                if (b is MonoBehaviour) StopCoroutines((MonoBehaviour)b, null, null);
+                if (b is MonoBehaviour) StopCoroutines((MonoBehaviour)b);
                 return;
             }
             if (!b.m_Awoken)
@@ -101,16 +99,14 @@ namespace UnityEngine
         }
 
         // ---- destroy ----
-        internal static void ScheduleDestroy(Object o, float delay) { s_Pending.Add(new KeyValuePair<Object, float>(o, Time.time + delay)); }
+        internal static void ScheduleDestroy(Object o) { s_Pending.Add(o); }
 
         static void RunDestroys()
         {
-            while (true)
+            while (s_Pending.Count > 0)
             {
-                int i = s_Pending.FindIndex(p => p.Value <= Time.time);
-                if (i < 0) return;
-                Object o = s_Pending[i].Key;
-                s_Pending.RemoveAt(i);
+                Object o = s_Pending[0];
+                s_Pending.RemoveAt(0);
                 DestroyNow(o);
             }
         }
@@ -159,7 +155,7 @@ namespace UnityEngine
                 if (b.m_Running) { b.m_Running = false; Messages.Call(b, "OnDisable"); }
                 if (b.m_Awoken) Messages.Call(b, "OnDestroy");
                 var mb = b as MonoBehaviour;
-                if (mb != null) { StopCoroutines(mb, null, null); CancelInvoke(mb, null); }
+                if (mb != null) { StopCoroutines(mb); CancelInvoke(mb); }
                 s_Destroying.Remove(b);
             }
             c.m_Destroyed = true;
@@ -190,8 +186,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + (Object.Alive(owner) ? owner.name : "null") + "' is inactive!");
                 return null;
             }
-            var co = new Coroutine { owner = owner, root = routine };
-            co.stack.Push(routine);
+            var co = new Coroutine { owner = owner, routine = routine };
             s_Coroutines.Add(co);
             Advance(co);
             return co;
@@ -199,31 +194,17 @@ namespace UnityEngine
 
         static void Advance(Coroutine co)
         {
-            while (!co.done)
-            {
-                if (co.stack.Count == 0)
-                {
-                    co.done = true;
-                    foreach (Coroutine w in s_Coroutines.ToArray())
-                        if (!w.done && w.kind == 3 && w.waitFor == co && Object.Alive(w.owner) && w.owner.gameObject.activeInHierarchy) Advance(w);
-                    return;
-                }
-                IEnumerator top = co.stack.Peek();
-                bool moved;
-                try { moved = top.MoveNext(); }
-                catch (Exception e) { co.done = true; LogException(e); return; }
-                if (co.done) return;
-                if (!moved) { co.stack.Pop(); continue; }
-                object y = top.Current;
-                co.waitFor = null; co.kind = 0; co.afterFrame = Time.frameCount;
-                if (y is IEnumerator) { co.stack.Push((IEnumerator)y); continue; }
-                if (y is WaitForSeconds) { co.kind = 1; co.until = Time.time + ((WaitForSeconds)y).m_Seconds; }
-                else if (y is WaitForEndOfFrame) { co.kind = 2; if (!s_EndPhase) co.afterFrame--; }
-                else if (y is Coroutine) { if (((Coroutine)y).done) continue; co.kind = 3; co.waitFor = (Coroutine)y; }
-                // Waits that end together resume in the order they were registered.
-                s_Coroutines.Remove(co); s_Coroutines.Add(co);
-                return;
-            }
+            bool moved;
+            try { moved = co.routine.MoveNext(); }
+            catch (Exception e) { co.done = true; LogException(e); return; }
+            if (co.done) return;
+            if (!moved) { co.done = true; return; }
+            object y = co.routine.Current;
+            co.kind = 0; co.afterFrame = Time.frameCount;
+            if (y is WaitForSeconds) { co.kind = 1; co.until = Time.time + ((WaitForSeconds)y).m_Seconds; }
+            else if (y is WaitForEndOfFrame) { co.kind = 2; if (!s_EndPhase) co.afterFrame--; }
+            // Waits that end together resume in the order they were registered.
+            s_Coroutines.Remove(co); s_Coroutines.Add(co);
         }
 
         static void RunCoroutines(bool endPhase)
@@ -240,7 +221,6 @@ namespace UnityEngine
                     {
                         case 1: ready = !endPhase && Time.frameCount > co.afterFrame && Time.time >= co.until; break;
                         case 2: ready = endPhase && Time.frameCount > co.afterFrame; break;
-                        case 3: ready = !endPhase && (co.waitFor.done); break;
                         default: ready = !endPhase && Time.frameCount > co.afterFrame; break;
                     }
                     if (ready) Advance(co);
@@ -250,33 +230,27 @@ namespace UnityEngine
             finally { s_EndPhase = false; }
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner, Coroutine co, IEnumerator routine)
+        internal static void StopCoroutines(MonoBehaviour owner)
         {
-            foreach (Coroutine c in s_Coroutines)
-                if (c.owner == (object)owner && (co == null || c == (object)co) && (routine == null || c.root == routine)) c.done = true;
+            foreach (Coroutine c in s_Coroutines) if (c.owner == (object)owner) c.done = true;
         }
 
         // ---- Invoke ----
-        internal static void AddInvoke(MonoBehaviour owner, string name, float time, float repeat)
+        internal static void AddInvoke(MonoBehaviour owner, string name, float time)
         {
-            s_Invokes.Add(new InvokeEntry { owner = owner, name = name, at = Time.time + Math.Max(0f, time), repeat = repeat });
+            s_Invokes.Add(new InvokeEntry { owner = owner, name = name, at = Time.time + Math.Max(0f, time) });
         }
-        internal static void CancelInvoke(MonoBehaviour owner, string name)
+        internal static void CancelInvoke(MonoBehaviour owner)
         {
-            foreach (InvokeEntry e in s_Invokes) if (e.owner == (object)owner && (name == null || e.name == name)) e.dead = true;
-        }
-        internal static bool IsInvoking(MonoBehaviour owner, string name)
-        {
-            foreach (InvokeEntry e in s_Invokes) if (!e.dead && e.owner == (object)owner && (name == null || e.name == name)) return true;
-            return false;
+            foreach (InvokeEntry e in s_Invokes) if (e.owner == (object)owner) e.dead = true;
         }
         static void RunInvokes()
         {
             foreach (InvokeEntry e in s_Invokes.ToArray())
             {
                 if (e.dead || e.at > Time.time) continue;
-                if (!Object.Alive(e.owner)) { e.dead = true; continue; }
-                if (e.repeat > 0) e.at += e.repeat; else e.dead = true;
+                e.dead = true;
+                if (!Object.Alive(e.owner)) continue;
                 if (Messages.Find(e.owner.GetType(), e.name) == null) Debug.LogError("Trying to Invoke method: " + e.owner.GetType().Name + "." + e.name + " couldn't be called.");
                 else Messages.Call(e.owner, e.name);
             }
@@ -287,41 +261,13 @@ namespace UnityEngine
     public class YieldInstruction { }
     public sealed class WaitForSeconds : YieldInstruction { internal float m_Seconds; public WaitForSeconds(float seconds) { m_Seconds = seconds; } }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
-        internal IEnumerator root;
-        internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+        internal IEnumerator routine;
         internal bool done;
         internal int kind, afterFrame;
         internal float until;
-        internal Coroutine waitFor;
-    }
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current { get { return null; } }
-        public bool MoveNext() { return keepWaiting; }
-        public virtual void Reset() { }
-    }
-    public sealed class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        readonly float m_Until;
-        public WaitForSecondsRealtime(float time) { m_Until = Time.realtimeSinceStartup + time; }
-        public override bool keepWaiting { get { return Time.realtimeSinceStartup < m_Until; } }
-    }
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> m_P;
-        public WaitUntil(Func<bool> predicate) { m_P = predicate; }
-        public override bool keepWaiting { get { return !m_P(); } }
-    }
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> m_P;
-        public WaitWhile(Func<bool> predicate) { m_P = predicate; }
-        public override bool keepWaiting { get { return m_P(); } }
     }
 
     public static class Time
@@ -330,11 +276,8 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get; private set; }
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
-        public static float timeSinceLevelLoad { get { return time; } }
-        public static float realtimeSinceStartup { get { return unscaledTime; } }
         public static float timeScale { get; set; } = 1f;
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float smoothDeltaTime { get { return deltaTime; } }
         public static int frameCount { get; private set; }
         internal static void Advance(float dt)
         {
@@ -349,19 +292,9 @@ namespace UnityEngine
     {
         static string Str(object m) { return m == null ? "Null" : m.ToString(); }
         public static void Log(object message) { Engine.Print(Str(message)); }
-        public static void Log(object message, Object context) { Log(message); }
         public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
         public static void LogWarning(object message) { Engine.Print("Warning: " + Str(message)); }
-        public static void LogWarning(object message, Object context) { LogWarning(message); }
-        public static void LogWarningFormat(string format, params object[] args) { LogWarning(string.Format(format, args)); }
         public static void LogError(object message) { string s = Str(message); Engine.errors.Add(s); Engine.Print("Error: " + s); }
-        public static void LogError(object message, Object context) { LogError(message); }
         public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
-        public static void LogException(Exception exception) { Engine.LogException(exception); }
-        public static void LogException(Exception exception, Object context) { Engine.LogException(exception); }
-        public static void Assert(bool condition) { if (!condition) LogError("Assertion failed"); }
-        public static void Assert(bool condition, object message) { if (!condition) LogError(message); }
-        public static void DrawLine(Vector3 start, Vector3 end) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
     }
 }

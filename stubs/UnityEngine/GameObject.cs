@@ -15,8 +15,7 @@ namespace UnityEngine
         Transform m_Transform;
 
         public GameObject() : this("New Game Object") { }
-        public GameObject(string name) : this(name, null) { }
-        public GameObject(string name, params Type[] components) : this(name, false, components) { }
+        public GameObject(string name) : this(name, false, null) { }
         internal GameObject(string name, bool asset, Type[] components)
         {
             this.name = name;
@@ -48,9 +47,6 @@ namespace UnityEngine
             }
         }
         internal bool activeChain { get { for (Transform t = m_Transform; t != null; t = t.m_Parent) if (!t.m_GameObject.m_ActiveSelf) return false; return !m_Destroyed; } }
-        public string tag { get; set; } = "Untagged";
-        public int layer { get; set; }
-        public bool CompareTag(string t) { return tag == t; }
 
         public void SetActive(bool value)
         {
@@ -63,7 +59,7 @@ namespace UnityEngine
         {
             if (typeof(Transform).IsAssignableFrom(type)) return null;
             foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (Type r in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
+                foreach (Type r in new[] { rc.m_Type0, rc.m_Type1 })
                     if (r != null && GetComponent(r) == null) AddComponent(r);
             if (type.Namespace == "UnityEngine.UI" && !(m_Transform is RectTransform)) ToRect();
             var c = (Component)Activator.CreateInstance(type, true);
@@ -96,13 +92,11 @@ namespace UnityEngine
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
         public Component GetComponent(string type)
         {
-            foreach (Component c in m_Components) if (!c.m_Destroyed && (c.GetType().Name == type || c.GetType().FullName == type)) return c;
+            foreach (Component c in m_Components) if (!c.m_Destroyed && c.GetType().Name == type) return c;
             return null;
         }
-        public Component[] GetComponents(Type type) { var l = new List<Component>(); Collect(type, l, false, false); return l.ToArray(); }
         public T[] GetComponents<T>() { var l = new List<Component>(); Collect(typeof(T), l, false, false); return Cast<T>(l); }
 
-        public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
         public Component GetComponentInChildren(Type type, bool includeInactive)
         {
             var l = new List<Component>(); Collect(type, l, true, includeInactive, true);
@@ -110,7 +104,6 @@ namespace UnityEngine
         }
         public T GetComponentInChildren<T>() { return (T)(object)GetComponentInChildren(typeof(T), false); }
         public T GetComponentInChildren<T>(bool includeInactive) { return (T)(object)GetComponentInChildren(typeof(T), includeInactive); }
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { var l = new List<Component>(); Collect(type, l, true, includeInactive); return l.ToArray(); }
         public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { var l = new List<Component>(); Collect(typeof(T), l, true, includeInactive); return Cast<T>(l); }
 
@@ -125,13 +118,6 @@ namespace UnityEngine
             return null;
         }
         public T GetComponentInParent<T>() { return (T)(object)GetComponentInParent(typeof(T)); }
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            var l = new List<Component>();
-            for (Transform t = m_Transform; t != null; t = t.m_Parent)
-                if (includeInactive || t.m_GameObject.activeChain) t.m_GameObject.Collect(typeof(T), l, false, true);
-            return Cast<T>(l);
-        }
 
         static T[] Cast<T>(List<Component> l) { var a = new T[l.Count]; for (int i = 0; i < a.Length; i++) a[i] = (T)(object)l[i]; return a; }
 
@@ -148,29 +134,21 @@ namespace UnityEngine
 
         public static GameObject Find(string name)
         {
-            if (string.IsNullOrEmpty(name)) return null;
-            bool rooted = name.StartsWith("/");
-            string[] parts = name.Trim('/').Split('/');
             foreach (GameObject root in Engine.sceneRoots.ToArray())
             {
-                GameObject g = FindIn(root.m_Transform, parts, rooted);
+                GameObject g = FindIn(root.m_Transform, name);
                 if (g != null) return g;
             }
             return null;
         }
-        static GameObject FindIn(Transform t, string[] parts, bool rooted)
+        static GameObject FindIn(Transform t, string name)
         {
             GameObject g = t.m_GameObject;
             if (g.m_Destroyed || !g.m_ActiveSelf) return null;
-            if (g.name == parts[parts.Length - 1])
-            {
-                Transform p = t; int i = parts.Length - 1;
-                while (i > 0 && p.m_Parent != null && p.m_Parent.m_GameObject.name == parts[i - 1]) { p = p.m_Parent; i--; }
-                if (i == 0 && (!rooted || p.m_Parent == null)) return g;
-            }
+            if (g.name == name) return g;
             foreach (Transform ch in t.m_Children)
             {
-                GameObject r = FindIn(ch, parts, rooted);
+                GameObject r = FindIn(ch, name);
                 if (r != null) return r;
             }
             return null;
@@ -184,23 +162,10 @@ namespace UnityEngine
         public Transform transform { get { return m_GameObject == null ? null : m_GameObject.transform; } }
         internal override string GetName() { return m_GameObject == null ? "" : m_GameObject.name; }
         internal override void SetName(string value) { if (m_GameObject != null) m_GameObject.name = value; }
-        public string tag { get { return m_GameObject.tag; } set { m_GameObject.tag = value; } }
-        public bool CompareTag(string t) { return m_GameObject.tag == t; }
-        public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
         public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
-        public Component GetComponent(string type) { return m_GameObject.GetComponent(type); }
-        public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
-        public Component[] GetComponents(Type type) { return m_GameObject.GetComponents(type); }
-        public Component GetComponentInChildren(Type type) { return m_GameObject.GetComponentInChildren(type); }
-        public Component GetComponentInChildren(Type type, bool includeInactive) { return m_GameObject.GetComponentInChildren(type, includeInactive); }
-        public T GetComponentInChildren<T>() { return m_GameObject.GetComponentInChildren<T>(); }
-        public T GetComponentInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>() { return m_GameObject.GetComponentsInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return m_GameObject.GetComponentsInChildren(type, includeInactive); }
-        public Component GetComponentInParent(Type type) { return m_GameObject.GetComponentInParent(type); }
         public T GetComponentInParent<T>() { return m_GameObject.GetComponentInParent<T>(); }
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) { return m_GameObject.GetComponentsInParent<T>(includeInactive); }
         public void SendMessage(string methodName) { Messages.Send(m_GameObject, methodName); }
     }
 
@@ -213,26 +178,12 @@ namespace UnityEngine
             get { return m_Enabled; }
             set { if (m_Enabled == value) return; m_Enabled = value; Engine.Sync(this); }
         }
-        public bool isActiveAndEnabled { get { return m_Running; } }
     }
 
     public class MonoBehaviour : Behaviour
     {
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
-        public Coroutine StartCoroutine(string methodName)
-        {
-            MethodInfo mi = Messages.Find(GetType(), methodName);
-            return mi == null ? null : StartCoroutine((IEnumerator)mi.Invoke(this, null));
-        }
-        public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(this, routine, null); }
-        public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, null, routine); }
-        public void StopAllCoroutines() { Engine.StopCoroutines(this, null, null); }
-        public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
-        public void CancelInvoke() { Engine.CancelInvoke(this, null); }
-        public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
-        public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
-        public static void print(object message) { Debug.Log(message); }
+        public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time); }
     }
 
     internal static class Messages

@@ -1,6 +1,5 @@
 // Stand-in for Unity's Object base class and plain assets: ScriptableObject, TextAsset, Sprite, Texture2D, attributes.
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 
@@ -10,17 +9,14 @@ namespace UnityEngine
     {
         string m_Name = "";
         internal bool m_Destroyed;
-        static int s_NextId;
-        int m_Id = System.Threading.Interlocked.Increment(ref s_NextId);
 
         public string name { get { return GetName(); } set { SetName(value); } }
         internal virtual string GetName() { return m_Name; }
         internal virtual void SetName(string value) { m_Name = value ?? ""; }
-        public int GetInstanceID() { return m_Id; }
-        internal Object ShallowCopy() { var o = (Object)MemberwiseClone(); o.m_Id = System.Threading.Interlocked.Increment(ref s_NextId); return o; }
+        internal Object ShallowCopy() { return (Object)MemberwiseClone(); }
         public override string ToString() { return Alive(this) ? name + " (" + GetType().FullName + ")" : "null"; }
         public override bool Equals(object o) { return o is Object ? this == (Object)o : o == null && !Alive(this); }
-        public override int GetHashCode() { return m_Id; }
+        public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
 
         internal static bool Alive(Object o) { return !ReferenceEquals(o, null) && !o.m_Destroyed; }
         public static bool operator ==(Object a, Object b)
@@ -30,23 +26,11 @@ namespace UnityEngine
             return ReferenceEquals(a, b);
         }
         public static bool operator !=(Object a, Object b) { return !(a == b); }
-        public static implicit operator bool(Object o) { return Alive(o); }
 
-        public static Object Instantiate(Object original) { return Cloner.Clone(original, null, false, null, null); }
-        public static Object Instantiate(Object original, Transform parent) { return Cloner.Clone(original, parent, false, null, null); }
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) { return Cloner.Clone(original, parent, instantiateInWorldSpace, null, null); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Cloner.Clone(original, null, true, position, rotation); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return Cloner.Clone(original, parent, true, position, rotation); }
-        public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Instantiate((Object)original, parent, worldPositionStays); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Instantiate((Object)original, position, rotation); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Instantiate((Object)original, position, rotation, parent); }
+        public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original); }
 
-        public static void Destroy(Object obj) { Destroy(obj, 0f); }
-        public static void Destroy(Object obj, float t) { if (Alive(obj)) Engine.ScheduleDestroy(obj, t); }
+        public static void Destroy(Object obj) { if (Alive(obj)) Engine.ScheduleDestroy(obj); }
         public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { Engine.DestroyNow(obj); }
         public static void DontDestroyOnLoad(Object target) { }
 
         public static Object FindObjectOfType(Type type)
@@ -54,9 +38,6 @@ namespace UnityEngine
             foreach (Object o in Engine.FindLive(type, true)) return o;
             return null;
         }
-        public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
-        public static Object[] FindObjectsOfType(Type type) { return Engine.FindLive(type, false).ToArray(); }
-        public static T[] FindObjectsOfType<T>() where T : Object { return Engine.FindLive(typeof(T), false).ConvertAll(o => (T)o).ToArray(); }
     }
 
     public class ScriptableObject : Object
@@ -78,8 +59,6 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         readonly byte[] m_Bytes;
-        public TextAsset() : this("") { }
-        public TextAsset(string text) { m_Bytes = System.Text.Encoding.UTF8.GetBytes(text ?? ""); }
         internal TextAsset(byte[] bytes) { m_Bytes = bytes; }
         public string text
         {
@@ -89,33 +68,23 @@ namespace UnityEngine
                 return System.Text.Encoding.UTF8.GetString(m_Bytes, skip, m_Bytes.Length - skip);
             }
         }
-        public byte[] bytes { get { return (byte[])m_Bytes.Clone(); } }
         public override string ToString() { return text; }
     }
 
     public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
-    public enum FilterMode { Point, Bilinear, Trilinear }
-    public enum TextureWrapMode { Repeat, Clamp }
 
     public class Texture : Object
     {
         internal int m_Width, m_Height;
-        public virtual int width { get { return m_Width; } set { m_Width = value; } }
-        public virtual int height { get { return m_Height; } set { m_Height = value; } }
-        public FilterMode filterMode { get; set; }
-        public TextureWrapMode wrapMode { get; set; }
+        public int width { get { return m_Width; } }
+        public int height { get { return m_Height; } }
     }
 
     public class Texture2D : Texture
     {
-        public TextureFormat format { get; private set; }
-        public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, false) { }
-        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) { m_Width = width; m_Height = height; format = textureFormat; }
+        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) { m_Width = width; m_Height = height; }
         public void ReadPixels(Rect source, int destX, int destY) { }
-        public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps) { }
         public void Apply() { }
-        public void Apply(bool updateMipmaps) { }
-        public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
 
         public byte[] EncodeToPNG()
         {
@@ -156,15 +125,10 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
-        public float pixelsPerUnit { get; private set; }
-        public Bounds bounds { get { return new Bounds(new Vector3((rect.width / 2 - pivot.x) / pixelsPerUnit, (rect.height / 2 - pivot.y) / pixelsPerUnit, 0), new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0)); } }
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return Create(texture, rect, pivot, 100f); }
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
-            var s = new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), pixelsPerUnit = pixelsPerUnit };
+            var s = new Sprite { rect = rect };
             if (texture != null) s.name = texture.name;
             return s;
         }
@@ -172,17 +136,11 @@ namespace UnityEngine
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int minLines, int maxLines) { } }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
-        public Type m_Type0, m_Type1, m_Type2;
+        public Type m_Type0, m_Type1;
         public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
         public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; m_Type2 = requiredComponent3; }
     }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
 }

@@ -39,8 +39,6 @@ namespace UnityEngine
             return Answer<ReturnType>(methodName, args);
         }
 
-        public void CallStatic(string methodName, params object[] args) { }
-
         public ReturnType CallStatic<ReturnType>(string methodName, params object[] args)
         {
             return Answer<ReturnType>(methodName, args);

@@ -16,29 +16,9 @@ namespace UnityEngine.UI
             set { m_Interactable = value; }
         }
 
-        /// <summary>Like Unity: false when itself or an enclosing enabled CanvasGroup is not interactable.</summary>
-        public virtual bool IsInteractable()
+        public bool IsInteractable()
         {
-            if (!m_Interactable)
-            {
-                return false;
-            }
-            for (Transform t = transform; t != null; t = t.parent)
-            {
-                CanvasGroup group = t.GetComponent<CanvasGroup>();
-                if (group != null && group.enabled)
-                {
-                    if (!group.interactable)
-                    {
-                        return false;
-                    }
-                    if (group.ignoreParentGroups)
-                    {
-                        break;
-                    }
-                }
-            }
-            return true;
+            return m_Interactable;
         }
     }
 
@@ -67,58 +47,12 @@ namespace UnityEngine.UI
 
     public class Slider : Selectable
     {
-        [Serializable]
-        public class SliderEvent : UnityEvent<float> { }
-
-        [SerializeField] private float m_MinValue = 0f;
-        [SerializeField] private float m_MaxValue = 1f;
-        [SerializeField] private bool m_WholeNumbers;
         [SerializeField] protected float m_Value;
-        [SerializeField] private SliderEvent m_OnValueChanged = new SliderEvent();
 
-        public SliderEvent onValueChanged
+        public float value
         {
-            get { return m_OnValueChanged ?? (m_OnValueChanged = new SliderEvent()); }
-            set { m_OnValueChanged = value; }
-        }
-
-        public float minValue
-        {
-            get { return m_MinValue; }
-            set { m_MinValue = value; Set(m_Value); }
-        }
-
-        public float maxValue
-        {
-            get { return m_MaxValue; }
-            set { m_MaxValue = value; Set(m_Value); }
-        }
-
-        public bool wholeNumbers
-        {
-            get { return m_WholeNumbers; }
-            set { m_WholeNumbers = value; Set(m_Value); }
-        }
-
-        public virtual float value
-        {
-            get { return m_WholeNumbers ? (float)Math.Round(m_Value) : m_Value; }
-            set { Set(value); }
-        }
-
-        protected virtual void Set(float input)
-        {
-            float v = Math.Max(Math.Min(m_MinValue, m_MaxValue), Math.Min(Math.Max(m_MinValue, m_MaxValue), input));
-            if (m_WholeNumbers)
-            {
-                v = (float)Math.Round(v);
-            }
-            if (m_Value == v)
-            {
-                return;
-            }
-            m_Value = v;
-            onValueChanged.Invoke(v);
+            get { return m_Value; }
+            set { m_Value = Math.Max(0f, Math.Min(1f, value)); }
         }
     }
 
@@ -126,15 +60,11 @@ namespace UnityEngine.UI
     {
         [Serializable]
         public class SubmitEvent : UnityEvent<string> { }
-        [Serializable]
-        public class OnChangeEvent : UnityEvent<string> { }
 
         [SerializeField] protected Text m_TextComponent;
         [SerializeField] protected Graphic m_Placeholder;
-        [SerializeField] private int m_CharacterLimit;
         [SerializeField] protected string m_Text = string.Empty;
         [SerializeField] private SubmitEvent m_OnEndEdit = new SubmitEvent();
-        [SerializeField] private OnChangeEvent m_OnValueChanged = new OnChangeEvent();
 
         public Text textComponent
         {
@@ -148,22 +78,10 @@ namespace UnityEngine.UI
             set { m_Placeholder = value; }
         }
 
-        public int characterLimit
-        {
-            get { return m_CharacterLimit; }
-            set { m_CharacterLimit = Math.Max(0, value); }
-        }
-
         public SubmitEvent onEndEdit
         {
             get { return m_OnEndEdit ?? (m_OnEndEdit = new SubmitEvent()); }
             set { m_OnEndEdit = value; }
-        }
-
-        public OnChangeEvent onValueChanged
-        {
-            get { return m_OnValueChanged ?? (m_OnValueChanged = new OnChangeEvent()); }
-            set { m_OnValueChanged = value; }
         }
 
         public string text
@@ -172,10 +90,6 @@ namespace UnityEngine.UI
             set
             {
                 string v = value ?? string.Empty;
-                if (m_CharacterLimit > 0 && v.Length > m_CharacterLimit)
-                {
-                    v = v.Substring(0, m_CharacterLimit);
-                }
                 if (v == m_Text)
                 {
                     return;
@@ -189,7 +103,6 @@ namespace UnityEngine.UI
                 {
                     m_Placeholder.enabled = v.Length == 0;
                 }
-                onValueChanged.Invoke(v);
             }
         }
     }
@@ -205,7 +118,6 @@ namespace UnityEngine.UI
         [SerializeField] private RectTransform m_Viewport;
         [SerializeField] private bool m_Horizontal = true;
         [SerializeField] private bool m_Vertical = true;
-        [NonSerialized] private Vector2 m_Normalized;
         [NonSerialized] private bool m_Dragging;
         [NonSerialized] private Vector2 m_PointerStart;
         [NonSerialized] private Vector3 m_ContentStart;
@@ -234,52 +146,23 @@ namespace UnityEngine.UI
             set { m_Vertical = value; }
         }
 
-        public Vector2 velocity
-        {
-            get { return Vector2.zero; }
-            set { }
-        }
-
         public float horizontalNormalizedPosition
         {
             get { return GetNormalized(true); }
             set { SetNormalized(value, true); }
         }
 
-        public float verticalNormalizedPosition
-        {
-            get { return GetNormalized(false); }
-            set { SetNormalized(value, false); }
-        }
-
-        public Vector2 normalizedPosition
-        {
-            get { return new Vector2(GetNormalized(true), GetNormalized(false)); }
-            set { SetNormalized(value.x, true); SetNormalized(value.y, false); }
-        }
-
-        public void StopMovement() { }
-
-        private RectTransform viewRect
-        {
-            get { return m_Viewport != null ? m_Viewport : transform as RectTransform ?? GetComponent<RectTransform>(); }
-        }
-
         private float Hidden(bool x)
         {
-            Vector2 c = m_Content.sizeDelta, v = viewRect.sizeDelta;
+            Vector2 c = m_Content.sizeDelta, v = m_Viewport.sizeDelta;
             return x ? c.x - v.x : c.y - v.y;
         }
 
         private float GetNormalized(bool x)
         {
-            if (m_Content == null)
-            {
-                return x ? m_Normalized.x : m_Normalized.y;
-            }
             float size = x ? m_Content.sizeDelta.x : m_Content.sizeDelta.y;
             float contentMin = (x ? m_Content.localPosition.x : m_Content.localPosition.y) - size / 2;
-            float viewMin = -(x ? viewRect.sizeDelta.x : viewRect.sizeDelta.y) / 2;
+            float viewMin = -(x ? m_Viewport.sizeDelta.x : m_Viewport.sizeDelta.y) / 2;
             float hidden = Hidden(x);
             if (hidden <= 0)
             {
@@ -290,13 +173,8 @@ namespace UnityEngine.UI
 
         private void SetNormalized(float value, bool x)
         {
-            if (m_Content == null)
-            {
-                if (x) m_Normalized.x = value; else m_Normalized.y = value;
-                return;
-            }
             float size = x ? m_Content.sizeDelta.x : m_Content.sizeDelta.y;
-            float viewMin = -(x ? viewRect.sizeDelta.x : viewRect.sizeDelta.y) / 2;
+            float viewMin = -(x ? m_Viewport.sizeDelta.x : m_Viewport.sizeDelta.y) / 2;
             float p = viewMin - value * Hidden(x) + size / 2;
             Vector3 lp = m_Content.localPosition;
             if (x) lp.x = p; else lp.y = p;
@@ -305,7 +183,7 @@ namespace UnityEngine.UI
 
         public virtual void OnBeginDrag(PointerEventData eventData)
         {
-            if (eventData.button != PointerEventData.InputButton.Left || !IsActive() || m_Content == null)
+            if (eventData.button != PointerEventData.InputButton.Left || !IsActive())
             {
                 return;
             }
@@ -316,7 +194,7 @@ namespace UnityEngine.UI
 
         public virtual void OnDrag(PointerEventData eventData)
         {
-            if (!m_Dragging || eventData.button != PointerEventData.InputButton.Left || !IsActive() || m_Content == null)
+            if (!m_Dragging || eventData.button != PointerEventData.InputButton.Left || !IsActive())
             {
                 return;
             }

@@ -5,8 +5,6 @@ namespace UnityEngine.EventSystems
 {
     public interface IEventSystemHandler { }
     public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
-    public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
-    public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
     public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
     public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
     public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
@@ -22,22 +20,6 @@ namespace UnityEngine.EventSystems
     public class EventSystem : UIBehaviour
     {
         public static EventSystem current { get; set; }
-
-        protected virtual void OnEnable()
-        {
-            if (current == null)
-            {
-                current = this;
-            }
-        }
-
-        protected virtual void OnDisable()
-        {
-            if (current == this)
-            {
-                current = null;
-            }
-        }
     }
 
     public class BaseEventData

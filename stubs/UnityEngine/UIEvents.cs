@@ -54,16 +54,7 @@ namespace UnityEngine.Events
         /// <summary>Stand-in for the inspector: used by the view loader.</summary>
         public void AddPersistentCall(Object target, string methodName)
         {
-            if (persistentCalls == null)
-            {
-                persistentCalls = new List<PersistentCall>();
-            }
             persistentCalls.Add(new PersistentCall { target = target, methodName = methodName });
-        }
-
-        public int GetPersistentEventCount()
-        {
-            return persistentCalls == null ? 0 : persistentCalls.Count;
         }
 
         public void RemoveAllListeners()
@@ -76,20 +67,12 @@ namespace UnityEngine.Events
             calls.Add(call);
         }
 
-        protected void RemoveCall(Delegate call)
-        {
-            calls.RemoveAll(c => c.Equals(call));
-        }
-
         protected void Dispatch(Action<Delegate> invoke)
         {
             List<Action> run = new List<Action>();
-            if (persistentCalls != null)
+            foreach (PersistentCall p in persistentCalls)
             {
-                foreach (PersistentCall p in persistentCalls)
-                {
-                    run.Add(p.Invoke);
-                }
+                run.Add(p.Invoke);
             }
             foreach (Delegate d in calls)
             {
@@ -122,11 +105,6 @@ namespace UnityEngine.Events
             AddCall(call);
         }
 
-        public void RemoveListener(UnityAction call)
-        {
-            RemoveCall(call);
-        }
-
         public void Invoke()
         {
             Dispatch(d => ((UnityAction)d)());
@@ -136,16 +114,6 @@ namespace UnityEngine.Events
     [Serializable]
     public class UnityEvent<T0> : UnityEventBase
     {
-        public void AddListener(UnityAction<T0> call)
-        {
-            AddCall(call);
-        }
-
-        public void RemoveListener(UnityAction<T0> call)
-        {
-            RemoveCall(call);
-        }
-
         public void Invoke(T0 arg0)
         {
             Dispatch(d => ((UnityAction<T0>)d)(arg0));

@@ -1,6 +1,5 @@
-// Stand-in for UnityEngine.UI's graphics (Graphic, MaskableGraphic, Image, RawImage, Text):
+// Stand-in for UnityEngine.UI's graphics (Graphic, Image, RawImage, Text):
 // they hold what Unity would draw; nothing is rendered.
-using System;
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -13,16 +12,6 @@ namespace UnityEngine.UI
         [SerializeField] private Material m_Material;
         [SerializeField] private bool m_RaycastTarget = true;
 
-        public static Material defaultGraphicMaterial
-        {
-            get { return s_DefaultGraphicMaterial ?? (s_DefaultGraphicMaterial = new Material(Shader.Find("UI/Default"))); }
-        }
-
-        public virtual Material defaultMaterial
-        {
-            get { return defaultGraphicMaterial; }
-        }
-
         public virtual Color color
         {
             get { return m_Color; }
@@ -31,7 +20,7 @@ namespace UnityEngine.UI
 
         public virtual Material material
         {
-            get { return m_Material != null ? m_Material : defaultMaterial; }
+            get { return m_Material != null ? m_Material : s_DefaultGraphicMaterial ?? (s_DefaultGraphicMaterial = new Material()); }
             set { m_Material = value; }
         }
 
@@ -43,23 +32,13 @@ namespace UnityEngine.UI
 
         public RectTransform rectTransform
         {
-            get { return transform as RectTransform ?? GetComponent<RectTransform>(); }
+            get { return transform as RectTransform; }
         }
-
-        public virtual void SetNativeSize() { }
     }
 
-    public abstract class MaskableGraphic : Graphic { }
-
-    public class Image : MaskableGraphic
+    public class Image : Graphic
     {
-        public enum Type { Simple, Sliced, Tiled, Filled }
-
         [SerializeField] private Sprite m_Sprite;
-        [NonSerialized] private Sprite m_OverrideSprite;
-        [SerializeField] private Type m_Type = Type.Simple;
-        [SerializeField] private bool m_PreserveAspect;
-        [SerializeField] private float m_FillAmount = 1f;
 
         public Sprite sprite
         {
@@ -67,33 +46,9 @@ namespace UnityEngine.UI
             set { m_Sprite = value; }
         }
 
-        public Sprite overrideSprite
+        public void SetNativeSize()
         {
-            get { return m_OverrideSprite != null ? m_OverrideSprite : m_Sprite; }
-            set { m_OverrideSprite = value; }
-        }
-
-        public Type type
-        {
-            get { return m_Type; }
-            set { m_Type = value; }
-        }
-
-        public bool preserveAspect
-        {
-            get { return m_PreserveAspect; }
-            set { m_PreserveAspect = value; }
-        }
-
-        public float fillAmount
-        {
-            get { return m_FillAmount; }
-            set { m_FillAmount = Math.Max(0f, Math.Min(1f, value)); }
-        }
-
-        public override void SetNativeSize()
-        {
-            Sprite s = overrideSprite;
+            Sprite s = m_Sprite;
             RectTransform rt = rectTransform;
             if (s != null && rt != null)
             {
@@ -102,7 +57,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public class RawImage : MaskableGraphic
+    public class RawImage : Graphic
     {
         [SerializeField] private Texture m_Texture;
 
@@ -113,7 +68,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Text : MaskableGraphic
+    public class Text : Graphic
     {
         [SerializeField] private string m_Text = string.Empty;
         [SerializeField] private int m_FontSize = 14;

@@ -1,4 +1,4 @@
-// Stand-in for Unity's canvas components (Canvas, CanvasGroup, CanvasScaler, GraphicRaycaster) and
+// Stand-in for Unity's canvas components (Canvas, CanvasGroup, GraphicRaycaster) and
 // UnityEngine.UI's GridLayoutGroup: they hold their settings; the start command reads them
 // (a disabled GraphicRaycaster refuses clicks on its panel). The grid places its active children
 // in cells, row by row from the upper left, aligned in its rect by childAlignment.
@@ -24,33 +24,14 @@ namespace UnityEngine
     public class CanvasGroup : Behaviour
     {
         [SerializeField] private float m_Alpha = 1f;
-        [SerializeField] private bool m_Interactable = true;
-        [SerializeField] private bool m_BlocksRaycasts = true;
-        [SerializeField] private bool m_IgnoreParentGroups;
 
         public float alpha { get { return m_Alpha; } set { m_Alpha = value; } }
-        public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
-        public bool blocksRaycasts { get { return m_BlocksRaycasts; } set { m_BlocksRaycasts = value; } }
-        public bool ignoreParentGroups { get { return m_IgnoreParentGroups; } set { m_IgnoreParentGroups = value; } }
     }
 }
 
 namespace UnityEngine.UI
 {
     public class GraphicRaycaster : UIBehaviour { }
-
-    public class CanvasScaler : UIBehaviour
-    {
-        public enum ScaleMode { ConstantPixelSize, ScaleWithScreenSize, ConstantPhysicalSize }
-
-        [SerializeField] private ScaleMode m_UiScaleMode = ScaleMode.ConstantPixelSize;
-        [SerializeField] private Vector2 m_ReferenceResolution = new Vector2(800, 600);
-        [SerializeField] private float m_MatchWidthOrHeight;
-
-        public ScaleMode uiScaleMode { get { return m_UiScaleMode; } set { m_UiScaleMode = value; } }
-        public Vector2 referenceResolution { get { return m_ReferenceResolution; } set { m_ReferenceResolution = value; } }
-        public float matchWidthOrHeight { get { return m_MatchWidthOrHeight; } set { m_MatchWidthOrHeight = value; } }
-    }
 
     public abstract class LayoutGroup : UIBehaviour
     {
@@ -61,17 +42,11 @@ namespace UnityEngine.UI
 
     public class GridLayoutGroup : LayoutGroup
     {
-        public enum Constraint { Flexible = 0, FixedColumnCount = 1, FixedRowCount = 2 }
-
         [SerializeField] protected Vector2 m_CellSize = new Vector2(100, 100);
         [SerializeField] protected Vector2 m_Spacing = Vector2.zero;
-        [SerializeField] protected Constraint m_Constraint = Constraint.Flexible;
-        [SerializeField] protected int m_ConstraintCount = 2;
 
         public Vector2 cellSize { get { return m_CellSize; } set { m_CellSize = value; } }
         public Vector2 spacing { get { return m_Spacing; } set { m_Spacing = value; } }
-        public Constraint constraint { get { return m_Constraint; } set { m_Constraint = value; } }
-        public int constraintCount { get { return m_ConstraintCount; } set { m_ConstraintCount = value; } }
 
         void LateUpdate()
         {
@@ -83,11 +58,7 @@ namespace UnityEngine.UI
             if (children.Count == 0) return;
             Vector2 size = ((RectTransform)transform).sizeDelta;
             Vector2 step = m_CellSize + m_Spacing;
-            int columns;
-            if (m_Constraint == Constraint.FixedColumnCount) columns = m_ConstraintCount;
-            else if (m_Constraint == Constraint.FixedRowCount) columns = Mathf.CeilToInt(children.Count / (float)m_ConstraintCount);
-            else columns = Mathf.FloorToInt((size.x + m_Spacing.x) / step.x);
-            columns = Mathf.Clamp(columns, 1, children.Count);
+            int columns = Mathf.Clamp(Mathf.FloorToInt((size.x + m_Spacing.x) / step.x), 1, children.Count);
             int rows = Mathf.CeilToInt(children.Count / (float)columns);
             Vector2 used = new Vector2(columns * step.x - m_Spacing.x, rows * step.y - m_Spacing.y);
             int anchor = (int)m_ChildAlignment;

@@ -1,8 +1,7 @@
 // Stand-in for Unity's rendering, animation, audio and platform types that hold data only
-// (Animator, Camera, RenderTexture, Material, Shader, Mesh, renderers, Rigidbody, AudioSource,
+// (Animator, Camera, RenderTexture, Material, Mesh, renderers, Rigidbody, AudioSource,
 // AudioClip, platform enums) and for UnityEngine.U2D.SpriteAtlas (a component of an atlas view).
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -16,15 +15,10 @@ namespace UnityEngine
 
     public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
 
-    /// <summary>No animation runs: `Play` records the state in `state`.</summary>
+    /// <summary>No animation runs.</summary>
     public class Animator : Behaviour
     {
-        public string state;
-
-        public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
-        {
-            state = stateName;
-        }
+        public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) { }
     }
 
     public class Camera : Behaviour
@@ -39,59 +33,19 @@ namespace UnityEngine
     public class RenderTexture : Texture
     {
         public static RenderTexture active { get; set; }
-
-        public int depth { get; set; }
-
-        public RenderTexture(int width, int height, int depth)
-        {
-            this.width = width;
-            this.height = height;
-            this.depth = depth;
-        }
     }
 
-    public sealed class Shader : Object
-    {
-        private static readonly Dictionary<string, Shader> s_Shaders = new Dictionary<string, Shader>();
-
-        public static Shader Find(string name)
-        {
-            Shader shader;
-            if (!s_Shaders.TryGetValue(name, out shader))
-            {
-                s_Shaders[name] = shader = new Shader { name = name };
-            }
-            return shader;
-        }
-    }
-
-    /// <summary>Stores its shader and properties; nothing is drawn.</summary>
+    /// <summary>Nothing is drawn.</summary>
     public class Material : Object
     {
-        private readonly Dictionary<string, float> m_Floats = new Dictionary<string, float>();
-        private readonly Dictionary<string, Color> m_Colors = new Dictionary<string, Color>();
-
-        public Shader shader { get; set; }
-
-        public Material(Shader shader)
-        {
-            this.shader = shader;
-        }
+        internal Material() { }
 
         public Material(Material source)
         {
-            shader = source.shader;
             name = source.name;
-            m_Floats = new Dictionary<string, float>(source.m_Floats);
-            m_Colors = new Dictionary<string, Color>(source.m_Colors);
         }
 
-        public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
-
-        public void SetFloat(string name, float value) { m_Floats[name] = value; }
-        public float GetFloat(string name) { float v; return m_Floats.TryGetValue(name, out v) ? v : 0f; }
-        public void SetColor(string name, Color value) { m_Colors[name] = value; }
-        public Color GetColor(string name) { Color v; return m_Colors.TryGetValue(name, out v) ? v : default(Color); }
+        public Color color { get; set; }
     }
 
     public sealed class Mesh : Object
@@ -103,22 +57,12 @@ namespace UnityEngine
 
     public sealed class MeshFilter : Component
     {
-        [SerializeField] private Mesh m_Mesh;
-
-        public Mesh mesh { get { return m_Mesh; } set { m_Mesh = value; } }
-        public Mesh sharedMesh { get { return m_Mesh; } set { m_Mesh = value; } }
+        public Mesh mesh { get; set; }
     }
 
     public class Renderer : Component
     {
-        [SerializeField] private bool m_Enabled = true;
-        [SerializeField] private Material m_Material;
-        [SerializeField] private int m_SortingOrder;
-
-        public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
-        public Material material { get { return m_Material; } set { m_Material = value; } }
-        public Material sharedMaterial { get { return m_Material; } set { m_Material = value; } }
-        public int sortingOrder { get { return m_SortingOrder; } set { m_SortingOrder = value; } }
+        public int sortingOrder { get; set; }
     }
 
     public class MeshRenderer : Renderer { }
@@ -130,25 +74,17 @@ namespace UnityEngine
         public bool useGravity { get { return m_UseGravity; } set { m_UseGravity = value; } }
     }
 
-    public class AudioClip : Object
-    {
-        public AudioClip() { }
-    }
+    public class AudioClip : Object { }
 
-    /// <summary>No sound device: playing records the clip in `lastPlayed`; a clip plays until `Stop`.</summary>
+    /// <summary>No sound device: a clip plays until `Stop`.</summary>
     public class AudioSource : Behaviour
     {
         [SerializeField] private AudioClip m_Clip;
         [SerializeField] private bool m_Loop;
-        [SerializeField] private float m_Volume = 1f;
-        [SerializeField] private bool m_Mute;
         [NonSerialized] private bool m_Playing;
-        [NonSerialized] public AudioClip lastPlayed;
 
         public AudioClip clip { get { return m_Clip; } set { m_Clip = value; } }
         public bool loop { get { return m_Loop; } set { m_Loop = value; } }
-        public float volume { get { return m_Volume; } set { m_Volume = Math.Max(0f, Math.Min(1f, value)); } }
-        public bool mute { get { return m_Mute; } set { m_Mute = value; } }
         public bool isPlaying { get { return m_Playing && enabled && gameObject.activeInHierarchy; } }
 
         public void Play()
@@ -158,19 +94,14 @@ namespace UnityEngine
                 return;
             }
             m_Playing = true;
-            lastPlayed = m_Clip;
         }
 
-        public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
-
-        public void PlayOneShot(AudioClip clip, float volumeScale)
+        public void PlayOneShot(AudioClip clip)
         {
             if (clip == null)
             {
                 Debug.LogError("PlayOneShot was called with a null AudioClip.");
-                return;
             }
-            lastPlayed = clip;
         }
 
         public void Stop() { m_Playing = false; }

@@ -23,7 +23,6 @@ namespace UnityPlayer
 
         public static void Boot()
         {
-            quit = false;
             new GameObject("Launch").AddComponent<Launch>();
         }
 
@@ -53,7 +52,7 @@ namespace UnityPlayer
         /// <summary>Runs one typed command and returns its result (the game's log goes to Engine.output).</summary>
         public static string Execute(string line)
         {
-            line = (line ?? string.Empty).Trim();
+            line = line.Trim();
             int sp = line.IndexOf(' ');
             string cmd = sp < 0 ? line : line.Substring(0, sp);
             string rest = sp < 0 ? string.Empty : line.Substring(sp + 1).Trim();
@@ -133,32 +132,14 @@ namespace UnityPlayer
 
         static string Type(string rest)
         {
-            string note = string.Empty;
-            string error = "usage: type PATH TEXT";
-            GameObject g = null;
-            string text = null;
-            if (rest.StartsWith("\""))
+            int sp = rest.IndexOf(' ');
+            if (sp < 0)
             {
-                int end = rest.IndexOf('"', 1);
-                if (end > 0)
-                {
-                    g = Pick(rest.Substring(1, end - 1), o => o.GetComponent<InputField>() != null, "input field", out note, out error);
-                    text = rest.Substring(end + 1).Trim();
-                }
+                return "usage: type PATH TEXT";
             }
-            else
-            {
-                for (int i = rest.IndexOf(' '); i > 0 && g == null; i = rest.IndexOf(' ', i + 1))
-                {
-                    string e;
-                    g = Pick(rest.Substring(0, i), o => o.GetComponent<InputField>() != null, "input field", out note, out e);
-                    text = rest.Substring(i + 1);
-                    if (g == null && error == "usage: type PATH TEXT")
-                    {
-                        error = e;
-                    }
-                }
-            }
+            string note;
+            string error;
+            GameObject g = Pick(rest.Substring(0, sp), o => o.GetComponent<InputField>() != null, "input field", out note, out error);
             if (g == null)
             {
                 return error;
@@ -169,7 +150,7 @@ namespace UnityPlayer
                 return blocked;
             }
             InputField field = g.GetComponent<InputField>();
-            field.text = text;
+            field.text = rest.Substring(sp + 1);
             Guard(() => field.onEndEdit.Invoke(field.text));
             return "typed \"" + field.text + "\" into " + PathOf(g.transform) + note;
         }
@@ -610,11 +591,6 @@ namespace UnityPlayer
         static bool Covers(Transform t, Vector3 p)
         {
             if (!t.gameObject.activeSelf)
-            {
-                return false;
-            }
-            CanvasGroup group = t.GetComponent<CanvasGroup>();
-            if (group != null && group.enabled && !group.blocksRaycasts)
             {
                 return false;
             }

@@ -60,13 +60,18 @@ public abstract class GameTest : IDisposable
         return result;
     }
 
-    /// <summary>Closes what the first start opens over the main screen: guide, sign-in, welcome.</summary>
-    protected static void PastFirstStart()
+    protected static void PastGuide()
     {
         while (UIManager.HasPanel<GuidePanel>())
         {
             Do("click GuidePanel/NextBtn");
         }
+    }
+
+    /// <summary>Closes what the first start opens over the main screen: guide, sign-in, welcome.</summary>
+    protected static void PastFirstStart()
+    {
+        PastGuide();
         if (UIManager.HasPanel<SignInPanel>())
         {
             Do("click SignInPanel/CloseBtn");
@@ -75,6 +80,17 @@ public abstract class GameTest : IDisposable
         {
             Do("click CloseWelComePanel");
         }
+    }
+
+    protected static void StartRound()
+    {
+        Do("click StartBtn");
+        Wait(2);
+    }
+
+    protected static int Coins
+    {
+        get { return Player.instance.GetCoinInt(); }
     }
 
     protected static T Panel<T>() where T : PanelLogic

@@ -7,8 +7,6 @@ using Xunit;
 
 public class MainScreenExtrasTests : GameTest
 {
-    static int Coins { get { return Player.instance.GetCoinInt(); } }
-
     static bool Active(string name)
     {
         GameObject g = GameObject.Find(name);
@@ -40,8 +38,7 @@ public class MainScreenExtrasTests : GameTest
     /// and drops the tile. The board is full and the round over.</summary>
     static void FillBoard()
     {
-        Do("click StartBtn");
-        Wait(2);
+        StartRound();
         if (Grid.Empty.Count > 0)
         {
             Assert.True(NewPlayer.isNew);
@@ -62,7 +59,7 @@ public class MainScreenExtrasTests : GameTest
     }
 
     [Fact]
-    public void SoundSwitchesOffAndOn()
+    public void SoundSwitchesOffAndOnAndIsKeptAcrossRestartAndRounds()
     {
         PastFirstStart();
         Assert.True(MusicPlaying());
@@ -73,20 +70,12 @@ public class MainScreenExtrasTests : GameTest
         Do("click SoundOff");
         Assert.True(Active("SoundOn"));
         Assert.True(MusicPlaying());
-    }
-
-    [Fact]
-    public void SoundOffIsKeptAcrossRestartAndRounds()
-    {
-        PastFirstStart();
         Do("click SoundOn");
         Restart();
-        Assert.Equal(1, Player.instance.SoundOpen);
         Assert.True(Active("SoundOff"));
         Assert.False(MusicPlaying());
         PastFirstStart();
-        Do("click StartBtn");
-        Wait(2);
+        StartRound();
         Assert.True(UIManager.HasPanel<GamePanel>());
         Assert.False(MusicPlaying());
     }
@@ -96,10 +85,15 @@ public class MainScreenExtrasTests : GameTest
     {
         PastFirstStart();
         int coins = Coins;
-        Elapse(GameObject.Find("CountDownGift").GetComponent<CountDownGift>(), 240);
+        CountDownGift gift = GameObject.Find("CountDownGift").GetComponent<CountDownGift>();
+        Assert.StartsWith("refused", Host.Execute("click CountDownGift"));
+        Elapse(gift, 300);
+        Assert.Contains("\"0:00\"", Text("CountDownGift"));
         Do("click CountDownGift");
         CloseAward();
         Assert.Equal(coins + 30, Coins);
+        Assert.StartsWith("refused", Host.Execute("click CountDownGift"));
+        Assert.Matches("\"(3:00|2:5\\d)\"", Text("CountDownGift"));
 
         Do("click CoinShopBtn");
         Do("click ShopPanel/CloseBtn");
@@ -115,30 +109,6 @@ public class MainScreenExtrasTests : GameTest
         Do("click WatchADForCoinBtn");
         CloseAward();
         Assert.Equal(coins + 130, Coins);
-    }
-
-    [Fact]
-    public void CountDownGiftOpensEveryFourMinutesFromItsLastDeadline()
-    {
-        PastFirstStart();
-        CountDownGift gift = GameObject.Find("CountDownGift").GetComponent<CountDownGift>();
-        Assert.Matches("\"(4:00|3:5\\d)\"", Text("CountDownGift"));
-        Assert.StartsWith("refused", Host.Execute("click CountDownGift"));
-        Elapse(gift, 230);
-        Assert.Matches("\"0:(0\\d|10)\"", Text("CountDownGift"));
-        Assert.StartsWith("refused", Host.Execute("click CountDownGift"));
-        Elapse(gift, 70);
-        Assert.Contains("\"0:00\"", Text("CountDownGift"));
-        int coins = Coins;
-        Do("click CountDownGift");
-        CloseAward();
-        Assert.Equal(coins + 30, Coins);
-        Assert.StartsWith("refused", Host.Execute("click CountDownGift"));
-        Assert.Matches("\"(3:00|2:5\\d)\"", Text("CountDownGift"));
-        Elapse(gift, 180);
-        Do("click CountDownGift");
-        CloseAward();
-        Assert.Equal(coins + 60, Coins);
     }
 
     [Fact]

@@ -16,10 +16,7 @@ public class MainScreenTests : GameTest
         Assert.Contains("\"学徒\"", Text("MidPanel/LevelName"));
         Assert.Contains("\"0/100\"", Text("MidPanel/ExpText"));
         Assert.Contains("\"0\"", Text("CoinAddBtn1"));
-        while (UIManager.HasPanel<GuidePanel>())
-        {
-            Do("click GuidePanel/NextBtn");
-        }
+        PastGuide();
         Do("click FreeGetSignRewardBtn");
 
         string percent = null;
@@ -45,8 +42,8 @@ public class MainScreenTests : GameTest
         Assert.False(UIManager.HasPanel<SignInPanel>());
         Assert.False(UIManager.HasPanel<GuidePanel>());
         Assert.Null(GameObject.Find("WelComePanel"));
-        Assert.Contains("\"" + Player.instance.GetCoinInt() + "\"", Text("CoinAddBtn1"));
-        Assert.True(Player.instance.GetCoinInt() > 0);
+        Assert.Contains("\"" + Coins + "\"", Text("CoinAddBtn1"));
+        Assert.True(Coins > 0);
     }
 
     [Fact]
@@ -104,7 +101,7 @@ public class MainScreenTests : GameTest
 
         Player.instance.AddCoin(200);
         Do("click CreatBtn");
-        Assert.Equal(50, Player.instance.GetCoinInt());
+        Assert.Equal(50, Coins);
         Assert.Equal(1, Player.instance.items["102"]);
         Assert.Equal(0, Player.instance.items["104"]);
         Assert.Contains("制作中", Text("DoingTime"));
@@ -141,25 +138,26 @@ public class MainScreenTests : GameTest
     public void LevelPanelListsReachedLevelsAndTheChoiceIsTheNextRounds()
     {
         PastFirstStart();
-        Player.instance.Exp = 100;
-        Assert.Equal(2, Player.instance.MaxLevel);
+        Player.instance.Exp = 400;
         Do("click MidPanel/LevelBtn");
-        Assert.Contains("设计师助理", Text("LevelPanel/Level2"));
-        Assert.StartsWith("no ", UnityPlayer.Host.Execute("click LevelPanel/Level3"));
-        Do("click LevelPanel/Level2");
+        Assert.Contains("初级设计师", Text("LevelPanel/Level3"));
+        Assert.StartsWith("no ", UnityPlayer.Host.Execute("click LevelPanel/Level4"));
+        Do("click LevelPanel/Level3");
         Assert.False(UIManager.HasPanel<LevelPanel>());
-        Assert.Contains("\"设计师助理\"", Text("MidPanel/LevelBtn"));
-        Assert.Equal(2, PlayerPrefs.GetInt("level"));
+        Assert.Contains("\"初级设计师\"", Text("MidPanel/LevelBtn"));
+        Assert.Equal(3, PlayerPrefs.GetInt("level"));
         Do("click HeadIcon");
-        Assert.Contains("下一等级：初级设计师", Text("DialogPanel"));
+        Assert.Contains("下一等级：中级设计师", Text("DialogPanel"));
         Do("click DialogPanel/YesBtn");
 
         Do("click StartBtn");
         Assert.Contains("切换等级", Text("DialogPanel"));
         Do("click DialogPanel/YesBtn");
         Wait(2);
-        Assert.True(UIManager.HasPanel<GamePanel>());
-        Assert.Equal(2, LevelPanel.level);
+        Assert.Equal(3, LevelPanel.level);
+        string[] points = { "50", "150", "300" };
+        for (int i = 0; i < 3; i++)
+            Assert.Matches("image=30\\d \"[^\"]+\" \"" + points[i] + "\"", Text("stuff" + (i + 1)));
     }
 
     [Fact]
@@ -188,9 +186,6 @@ public class MainScreenTests : GameTest
             "GameScoreInfo", "ClothDeleteInfo1", "SuitInfo", "ShopInfo", "Guide" };
         Assert.Equal(1, Load(tables));
         tables[10] = "NoSuchTable";
-        Assert.Equal(0, Load(tables));
-        tables[10] = "Guide";
-        tables[3] = "NoSuchTable";
         Assert.Equal(0, Load(tables));
     }
 

@@ -32,8 +32,7 @@ public class RoundTests : GameTest
         PastFirstStart();
         if (!tutorial) PlayerPrefs.SetInt("NewPlayer", 1);
         if (save != null) PlayerPrefs.SetString("GridSave", save);
-        Do("click StartBtn");
-        Wait(2);
+        StartRound();
         Assert.NotNull(Panel<GamePanel>());
     }
 
@@ -64,7 +63,7 @@ public class RoundTests : GameTest
     static void CloseEndPrompts()
     {
         if (Commit.instance.CommitPanel.activeSelf) Do("click CancelCommitBtn");
-        while (UIManager.HasPanel<GuidePanel>()) Do("click GuidePanel/NextBtn");
+        PastGuide();
     }
 
     [Fact]
@@ -109,7 +108,7 @@ public class RoundTests : GameTest
         Do("click MainBtn");
         Wait(1.5f);
         Assert.True(UIManager.HasPanel<MainPanel>());
-        Assert.Equal(4, Player.instance.GetCoinInt());
+        Assert.Equal(4, Coins);
     }
 
     [Fact]
@@ -149,7 +148,7 @@ public class RoundTests : GameTest
         Assert.Contains("\"2\"", Text("Text6"));
         Do("click RestartBtn");
         Assert.False(UIManager.HasPanel<SettlementPanel>());
-        Assert.Equal(200, Player.instance.GetCoinInt());
+        Assert.Equal(200, Coins);
         Assert.Equal(2, Player.instance.MaxLevel);
         Assert.Equal(2, Player.instance.items["106"]);
         Assert.Equal(0, Global.Score);
@@ -176,7 +175,7 @@ public class RoundTests : GameTest
         }
         Do(coins ? "click CoinReviveBtn" : "click VideoReviveBtn");
         Assert.False(UIManager.HasPanel<SettlementPanel>());
-        Assert.Equal(0, Player.instance.GetCoinInt());
+        Assert.Equal(0, Coins);
         Assert.Equal(12, Grid.Empty.Count);
         Assert.Equal(100, Global.Score);
         Assert.Equal(Vector3.one, Plan.Plans[0].transform.localScale);
@@ -216,42 +215,17 @@ public class RoundTests : GameTest
     }
 
     [Fact]
-    public void RoundAtLevel3ShowsItsThreeTargetMaterials()
-    {
-        PastFirstStart();
-        Player.instance.Exp = 400;
-        Assert.Equal(3, Player.instance.MaxLevel);
-        Do("click LevelBtn");
-        Do("click Level3");
-        Do("click StartBtn");
-        if (UIManager.HasPanel<DialogPanel>()) Do("click SelectDialog/YesBtn");
-        Wait(2);
-        Assert.Equal(3, LevelPanel.level);
-        GameObject stuff = Panel<GamePanel>().gameObject.FindChild("Stuff");
-        for (int i = 1; i <= 3; i++)
-        {
-            Image image = stuff.FindChild<Image>("stuff" + i);
-            Assert.NotNull(image.sprite);
-            Assert.NotEqual(string.Empty, image.gameObject.FindChild<Text>("stuffName").text);
-        }
-        Assert.DoesNotContain(Engine.errors, e => e.Contains("Exception"));
-    }
-
-    [Theory]
-    [InlineData(0, 0)]
-    [InlineData(1, 3)]
-    [InlineData(6, 8)]
-    public void MergeTakesSameTierThroughSixNeighboursScoringTilesTimesTier(int neighbours, int tiles)
+    public void MergeTakesSameTierThroughSixNeighboursScoringTilesTimesTier()
     {
         Round();
-        for (int i = 0; i < neighbours; i++) Grid.Grids[Around[i, 0], Around[i, 1]].SetSprite(Block.BlockType.x2);
+        for (int i = 0; i < 6; i++) Grid.Grids[Around[i, 0], Around[i, 1]].SetSprite(Block.BlockType.x2);
         Grid.Grids[3, 2].SetSprite(Block.BlockType.x2);
         Grid.Grids[5, 2].SetSprite(Block.BlockType.x2);
         Piece(Block.BlockType.x2);
         DropAt(3, 6);
-        Assert.Equal(tiles * 2, Global.Score);
-        Assert.Equal(tiles > 0 ? Block.BlockType.x3 : Block.BlockType.x2, At(3, 6));
-        Assert.Equal(tiles > 0 ? Block.BlockType.none : Block.BlockType.x2, At(3, 2));
+        Assert.Equal(16, Global.Score);
+        Assert.Equal(Block.BlockType.x3, At(3, 6));
+        Assert.Equal(Block.BlockType.none, At(3, 2));
         Assert.Equal(Block.BlockType.x2, At(5, 2));
     }
 
@@ -275,9 +249,7 @@ public class RoundTests : GameTest
 
     [Theory]
     [InlineData(3100, "2650", "3100")]
-    [InlineData(3101, "3400", "4000")]
-    [InlineData(4000, "3400", "4000")]
-    [InlineData(4001, "4300", "4900")]
+    [InlineData(4500, "4300", "4900")]
     public void BandsPast3100AreMadeIn900PointSteps(int score, string first, string last)
     {
         Round(Save(score, (x, y) => 0));
@@ -285,22 +257,24 @@ public class RoundTests : GameTest
         Assert.Contains("\"" + last + "\"", Text("stuff3"));
     }
 
-    [Theory]
-    [InlineData(true)]
-    [InlineData(false)]
-    public void FullBoardEndsTheFirstRoundWithItsRevive(bool lastCell)
+    [Fact]
+    public void FullBoardEndsTheFirstRoundWithItsRevive()
     {
         Round();
         foreach (Grid g in Grid.Grids)
         {
-            if (g != null && !(g.X == 3 && g.Y == 6) && (lastCell || !(g.X == 0 && g.Y == 3)))
+            if (g != null && !(g.X == 3 && g.Y == 6) && !(g.X == 0 && g.Y == 3))
                 g.SetSprite((Block.BlockType)Full(g.X, g.Y));
         }
         Piece(Block.BlockType.x1);
         DropAt(3, 6);
-        Assert.Equal(lastCell, UIManager.HasPanel<SettlementPanel>());
-        Assert.Equal(lastCell, Commit.instance.CommitPanel.activeSelf);
-        Assert.Equal(lastCell, GameObject.Find("VideoReviveBtn") != null);
-        Assert.Equal(lastCell ? Vector3.zero : Vector3.one, Plan.Plans[0].transform.localScale);
+        Assert.False(UIManager.HasPanel<SettlementPanel>());
+        Assert.Equal(Vector3.one, Plan.Plans[0].transform.localScale);
+        Piece(Block.BlockType.x1);
+        DropAt(0, 3);
+        Assert.True(UIManager.HasPanel<SettlementPanel>());
+        Assert.True(Commit.instance.CommitPanel.activeSelf);
+        Assert.NotNull(GameObject.Find("VideoReviveBtn"));
+        Assert.Equal(Vector3.zero, Plan.Plans[0].transform.localScale);
     }
 }

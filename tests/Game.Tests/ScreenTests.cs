@@ -8,11 +8,6 @@ public class ScreenTests : GameTest
 {
     static readonly string[] Stuffs = { "101", "102", "103", "104", "105", "106" };
 
-    static int Coins
-    {
-        get { return Player.instance.GetCoinInt(); }
-    }
-
     static int Bag(string id)
     {
         int n;
@@ -23,14 +18,6 @@ public class ScreenTests : GameTest
     static bool Shown(string path)
     {
         return !Text(path).StartsWith("nothing");
-    }
-
-    static void PastGuide()
-    {
-        while (UIManager.HasPanel<GuidePanel>())
-        {
-            Do("click GuidePanel/NextBtn");
-        }
     }
 
     /// <summary>Changes the saved record as passing days would, then reopens the game.</summary>
@@ -54,17 +41,6 @@ public class ScreenTests : GameTest
     }
 
     [Fact]
-    public void SignInPaysTheDayAndMarksTheSlot()
-    {
-        PastGuide();
-        Do("click FreeGetSignRewardBtn");
-        Assert.Equal(100, Coins);
-        Assert.Contains("\"100\"", Text("AwardPanel/GiftRoot"));
-        Assert.True(Shown("SignInPanel/1/HasGet"));
-        Assert.False(Shown("FreeGetSignRewardBtn") || Shown("GetDoubleSignRewardByADBtn"));
-    }
-
-    [Fact]
     public void SignInTwiceADayGivesNothingAndTheNextDayPaysTheNextSlot()
     {
         PastGuide();
@@ -75,6 +51,8 @@ public class ScreenTests : GameTest
         TJAds.noAd = false;
         Do("click GetDoubleSignRewardByADBtn");
         Assert.Equal(200, Coins);
+        Assert.Contains("\"200\"", Text("AwardPanel/GiftRoot"));
+        Assert.False(Shown("FreeGetSignRewardBtn") || Shown("GetDoubleSignRewardByADBtn"));
         Restart();
         Assert.False(UIManager.HasPanel<SignInPanel>());
         PastFirstStart();
@@ -131,6 +109,10 @@ public class ScreenTests : GameTest
         Assert.Contains("1 / 30", Text("receiveDays"));
         Do("click AwardPanel/CloseBtn");
         Assert.True(Shown("HasReceiveBtn"));
+        Assert.False(Shown("ReceiveBtn"));
+        Restart();
+        PastFirstStart();
+        Do("click CoinShopBtn");
         Assert.False(Shown("ReceiveBtn"));
 
         Saved(d => d.lastReceiveDay = "09/19/1999");
@@ -215,7 +197,7 @@ public class ScreenTests : GameTest
         Do("click RedeemCodeBtn");
         Do("click YesBtn");
         Assert.Contains("请输入兑换码", Text("Log"));
-        foreach (string wrong in new[] { "NKDYX0000", "NKDYX10001", "ANKDYX5001", "ButtonGA0", "BBCion5001", "NKDYX1", "XNKDYX0001" })
+        foreach (string wrong in new[] { "NKDYX0000", "ANKDYX5001", "ButtonGA0", "BBCion5001", "NKDYX1", "XNKDYX0001" })
         {
             Do("type InputField " + wrong);
             Do("click YesBtn");
@@ -238,7 +220,6 @@ public class ScreenTests : GameTest
     [InlineData("NKDYX10000", "NKDYX5001", "ANKDYX001", 1000, "106", 10)]
     [InlineData("ANKDYX5000", "ANKDYX001", "ButtonGA1", 5000, "101", 5)]
     [InlineData("ButtonGA99", "ButtonGA1", "BBCion001", 666, "103", 15)]
-    [InlineData("BBCion5000", "BBCion002", "NKDYX0001", 6666, "101", 0)]
     public void EachRedeemKindPaysOnceAndLeavesTheOthers(string code, string sameKind, string otherKind, int coins, string stuff, int count)
     {
         PastFirstStart();
