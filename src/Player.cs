@@ -55,8 +55,6 @@ public class Player
     public bool levelUp;
     public bool guiding;
 
-    private DoingTimer doingTimer;
-
     private Player()
     {
         data = SaveLoad.LoadData(typeof(CSData)) as CSData;
@@ -400,36 +398,20 @@ public class Player
 
     private void StartDoingTimer()
     {
-        if (doingTimer == null)
+        if (!TimerManager.IsHaveTimer("DoingTimer"))
         {
-            GameObject go = new GameObject("DoingTimer");
-            UnityEngine.Object.DontDestroyOnLoad(go);
-            doingTimer = go.AddComponent<DoingTimer>();
+            TimerManager.AddDelayTimer("DoingTimer", 1, OnDoingTimer);
         }
     }
 
-    private void OnDoingTimer()
+    private void OnDoingTimer(object[] args)
     {
+        TimerManager.AddDelayTimer("DoingTimer", 1, OnDoingTimer);
         foreach (var id in new List<int>(doingClothes.Keys))
         {
             if (doingClothes.ContainsKey(id) && _timeCallBack != null)
             {
                 _timeCallBack(id, GetTime(id));
-            }
-        }
-    }
-
-    private class DoingTimer : MonoBehaviour
-    {
-        private float time;
-
-        void Update()
-        {
-            time += Time.unscaledDeltaTime;
-            if (time >= 1)
-            {
-                time -= 1;
-                Player.instance.OnDoingTimer();
             }
         }
     }
