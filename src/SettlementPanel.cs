@@ -370,6 +370,8 @@ public class SettlementPanel : PanelLogic
         Grid.SaveAll();//背包数据
 
         HideSelf();
+        Launch.restart = false;
+        PlayerPrefs.SetInt("restart", 0);
     }
 
 

@@ -16,7 +16,8 @@ public static class TJApp
 
 public static class TJCfg
 {
-    public static bool adOpen = true;
+    // The remote ad switch, from env TJ_AD_OPEN ("0" turns ads off; on by default).
+    public static bool adOpen = Environment.GetEnvironmentVariable("TJ_AD_OPEN") != "0";
 
     // The config is local, so it is there at once.
     public static void WaitForData(Action callback)

@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
 using MiteTo.Dralatra.Templates;
 using UnityEngine;
 using UnityEngine.UI;
@@ -7,6 +9,13 @@ using Xunit;
 
 public class MainScreenTests : GameTest
 {
+    /// <summary>The cards of a cloth list stand apart, each at its own point, so each can be tapped.</summary>
+    static void CardsApart(string list, int count)
+    {
+        var points = Regex.Matches(Text(list), @"(ClothPrefab\(Clone\)|ClothBtn) \[button\].*@\((\d+,\d+)\)").Select(m => m.Groups[2].Value);
+        Assert.Equal(count, points.Distinct().Count());
+    }
+
     [Fact]
     public void StartFillsLoadingAndShowsMainScreenFirstRunPanelsAndSignIn()
     {
@@ -67,6 +76,7 @@ public class MainScreenTests : GameTest
 
         Do("click FemaleBtns/Suit");
         Assert.Contains("清新学院(2/8)", Text("ClothPanel/SelectedCloth"));
+        CardsApart("ClothPanel/SelectedCloth", 6);
         Do("click ClothPanel/SelectedCloth/ClothPrefab#1");
         Assert.Equal(10001, Player.instance.female.wearing[(int)ClothType.Dress]);
         Assert.Equal(10003, Player.instance.female.wearing[(int)ClothType.Coat]);
@@ -91,6 +101,7 @@ public class MainScreenTests : GameTest
         Do("click LBtn");
         Assert.Contains("学徒收集度", Text("_LevelText"));
         Assert.Contains("蝴蝶结发卡", Text("ShopPanel/ClothList"));
+        CardsApart("ShopPanel/ClothList", 8);
 
         Do("click ClothBtn#1");
         Assert.Contains("学院连衣裙", Text("ClothName2"));

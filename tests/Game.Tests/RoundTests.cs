@@ -109,6 +109,21 @@ public class RoundTests : GameTest
         Wait(1.5f);
         Assert.True(UIManager.HasPanel<MainPanel>());
         Assert.Equal(4, Coins);
+        PastFirstStart();
+        StartRound();
+        Assert.Equal(37, Grid.Empty.Count);
+        Do("click back");
+        Do("click Dialog/NoBtn");
+        CloseEndPrompts();
+        Do("click RestartBtn");
+        Piece(Block.BlockType.x2);
+        DropAt(2, 5);
+        Do("click back");
+        Assert.True(UIManager.HasPanel<MainPanel>());
+        Restart();
+        Round();
+        Assert.Equal(Block.BlockType.x2, At(2, 5));
+        Assert.Equal(36, Grid.Empty.Count);
     }
 
     [Fact]
