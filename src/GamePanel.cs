@@ -132,9 +132,7 @@ public class GamePanel:PanelLogic{
 
         BindButton(GetCloth, delegate
         {
-            // The threshold is compared against the current Global.Score, while the message below
-            // states a high-score requirement.
-            if (Global.Score > 5000 && !Player.instance.allClothes.Contains(10301))
+            if (Global.MaxScore > 5000 && !Player.instance.allClothes.Contains(10301))
             {
                 Player.instance.GetCloth(10301);
                 Player.instance.GetCloth(10303);
@@ -311,7 +309,6 @@ public class GamePanel:PanelLogic{
         if (score > currentScoreInfo.Max || score < currentScoreInfo.Min)
         {
             ChangeStuffByScore();
-            index = 0;
             if (score > 150 && !HasShowAd)
             {
                 HasShowAd = false;
@@ -374,16 +371,12 @@ public class GamePanel:PanelLogic{
                 Debug.Log("Global.Score"+Global.Score);
                 CheckStuffs_HasExce = true;
                 Debug.Log("设置展示图片" + index);
-                // index counts rewards taken in this band and is reset to 0 when the band changes.
-                // It wraps to 1 after the third so it keeps matching the child names stuff1 to
+                // index counts the slots got in this band, so it matches the child names stuff1 to
                 // stuff3.
                 if (index >= 4) index = 1;
                 if (index == 1)
                 {
                     Debug.Log("index == 1");
-                    // The sprite is read from the child named by the reward count, not from
-                    // addStuff's own slot, so it only lines up when thresholds are reached in slot
-                    // order.
                     StuffTip.instance.SetStuff1_Sprite(addStuff.aniRoot.FindChild("stuff" + index).GetComponent<Image>().sprite);
                     StuffTip.instance.SetStuffOnly_Sprite(addStuff.aniRoot.FindChild("stuff" + index).GetComponent<Image>().sprite);
                     if (TJCfg.adOpen) MessageTip.Instance.ToastText("恭喜玩家解锁新的道具，任意消费可享受vip特权，体验无广告纯净版。");
@@ -483,6 +476,7 @@ public class GamePanel:PanelLogic{
 
     void ChangeStuffByScore(bool first = false)
     {
+        index = 0;
 
 
         if (first)
@@ -627,6 +621,7 @@ public class GamePanel:PanelLogic{
             StuffHelper.RemoveNecessaryMa(target.ID,target.Num);
             if (UtilTools.IntParse(scores[i])<= Global.Score)
             {
+                this.index++;
                 target.aniRoot.FindChild("Geted").SetActive(true);
                 target.aniRoot.FindChild("Geted1").SetActive(true);
             }

@@ -102,10 +102,9 @@ public class StuffHelper
     {
         if (necessaryMa.ContainsKey(id))
         {
-            // Entries leave only when the count drops below zero, so an exact zero stays and can
-            // still be offered.
+            // Entries leave once the need is met, so a met need is no longer offered.
             necessaryMa[id] -= count;
-            if (necessaryMa[id] < 0)
+            if (necessaryMa[id] <= 0)
             {
                 necessaryMa.Remove(id);
             }

@@ -218,12 +218,28 @@ public class RoundTests : GameTest
         Assert.NotNull(GameObject.Find("RomoteAdButton"));
     }
 
+    [Fact]
+    public void AResumedBandWhoseFirstPointIsGotRewardsTheSecondInItsSlot()
+    {
+        Round("145;2;0;5555555225551055550555555555555555555");
+        Piece(Block.BlockType.x1);
+        DropAt(3, 6);
+        Piece(Block.BlockType.x1);
+        DropAt(2, 9);
+        Assert.Equal(154, Global.Score);
+        Assert.Contains("已获得", Text("Slot2"));
+        Assert.True(GameObject.Find("DoubleReward") != null);
+        Sprite slot2 = GameObject.Find("Slot2").FindChild<Image>("stuff2").sprite;
+        Assert.Same(slot2, StuffTip.instance.Stuff2.GetComponent<Image>().sprite);
+    }
+
     [Theory]
     [InlineData(5000, false)]
     [InlineData(5001, true)]
-    public void QueenSetOnlyAboveTheScoreItNames(int score, bool given)
+    public void QueenSetOnlyAboveTheScoreItNames(int best, bool given)
     {
-        Round(Save(score, (x, y) => 0));
+        Round(Save(145, (x, y) => 0));
+        Global.MaxScore = best;
         Do("click GetCloth");
         Assert.Contains(given ? "恭喜获得了女皇套装" : "最高分达到5000分可以领取", Text("GetClothInfo"));
         Assert.Equal(given, Player.instance.allClothes.Contains(10301));

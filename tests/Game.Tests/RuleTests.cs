@@ -148,6 +148,21 @@ public class RuleTests : GameTest
     }
 
     [Fact]
+    public void ANeedMetExactlyLeavesTheMaterialOutOfTheForcedPicks()
+    {
+        PastFirstStart();
+        Player.instance.AddItem("102", 3);
+        StuffHelper.clothID = 10008;
+        StuffHelper.SetNecessary();
+        StuffHelper.RemoveNecessaryMa(100, 2);
+        for (int i = 0; i < 20; i++)
+        {
+            int[] picks = StuffHelper.RandomThreeMaterials();
+            Assert.Equal(new[] { 4, 4 }, new[] { picks[0], picks[2] });
+        }
+    }
+
+    [Fact]
     public void ExpPastTheMaximumRaisesTheLevelAndStopsAtFive()
     {
         PastFirstStart();
