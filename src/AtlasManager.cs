@@ -67,7 +67,10 @@ public class AtlasManager : MonoBehaviour
         startGame();
         UIManager.CreatePanel<MainPanel>(true);
         yield return new WaitForSeconds(0.1f);
-        lp.SetPercent(1,0.1f);
+        if (lp != null)
+        {
+            lp.SetPercent(1,0.1f);
+        }
         yield return new WaitForSeconds(0.5f);
         // The panel may have been destroyed during the waits.
         if (lp != null)

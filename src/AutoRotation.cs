@@ -8,8 +8,8 @@ public class AutoRotation : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // Turns angle × fixedDeltaTime degrees about Z each rendered frame. For example, angle 90
-        // at 0.02 gives 1.8°.
-        transform.rotation *= Quaternion.Euler(0, 0, angle * Time.fixedDeltaTime);
+        // Turns angle degrees a second about Z, scaled by the frame's time. For example, angle 90
+        // at 0.02 s a frame gives 1.8°.
+        transform.rotation *= Quaternion.Euler(0, 0, angle * Time.deltaTime);
     }
 }

@@ -43,7 +43,7 @@ public class AwardPanel : PanelLogic
 
     protected override void OnOpen(params object[] showParams)
     {
-        base.Open(showParams);
+        base.OnOpen(showParams);
 
         if (showParams[0] is ClothInfo)
         {
@@ -68,24 +68,28 @@ public class AwardPanel : PanelLogic
         }
         else
         {
+            ID.Clear();
+            Count.Clear();
             for (int i = 0; i < showParams.Length; i++)
             {
                 if (showParams[i].ToString().Split(':')[0] != string.Empty)
                 {
+                    // Empty ids are skipped, so n, not i, is the entry's place in the lists.
+                    int n = ID.Count;
                     ID.Add(showParams[i].ToString().Split(':')[0]);
                     string[] info = showParams[i].ToString().Split(':');
                     Count.Add(int.Parse(info[1]));
-                    if (ID[i] == "100")
+                    if (ID[n] == "100")
                     {
-                        isSuperStuff = i;
+                        isSuperStuff = n;
                     }
-                    if (ID[i] == "coin")
+                    if (ID[n] == "coin")
                     {
-                        Player.instance.AddCoin(Count[i]);
+                        Player.instance.AddCoin(Count[n]);
                     }
                     else
                     {
-                        Player.instance.AddItem(ID[i], Count[i]);
+                        Player.instance.AddItem(ID[n], Count[n]);
                     }
                 }
             }
@@ -120,6 +124,10 @@ public class AwardPanel : PanelLogic
         ClothPanel.SetActive(false);
         Item.SetActive(false);
         SoundManager.Play(SoundManager.SoundType.award);
+        foreach (Transform old in GiftRoot.transform)
+        {
+            Object.Destroy(old.gameObject);
+        }
         for (; i < ID.Count; i++)
         {
             GameObject gift = Object.Instantiate(GiftBG);

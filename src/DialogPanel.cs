@@ -27,7 +27,7 @@ public class DialogPanel : PanelLogic
 
     protected override void OnOpen(params object[] showParams)
     {
-        base.Open(showParams);
+        base.OnOpen(showParams);
 
         SoundManager.Play(SoundManager.SoundType.openWindow);
 

@@ -20,7 +20,7 @@ public class FirstPackPanel : PanelLogic
 
     protected override void OnOpen(params object[] showParams)
     {
-        base.Open(showParams);
+        base.OnOpen(showParams);
        
         ShopInfo info = TemplateManager.GetTemplateData<ShopInfoData>().GetTemplate(2);
         BindButton("Purchase", () =>

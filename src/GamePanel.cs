@@ -254,7 +254,7 @@ public class GamePanel:PanelLogic{
     ///<param name="showParams">传入showParams参数</param>
     protected override void OnOpen(params object[] showParams)
     {
-        base.Open(showParams);
+        base.OnOpen(showParams);
         Debug.Log("Player.instance.NoAD:"+ Player.instance.NoAD);
        if(!Global.HasRemoveAd)
        TJAds.ShowBanner(new TJAds.Param { place = TJAds.Place.congratulation });
@@ -311,7 +311,7 @@ public class GamePanel:PanelLogic{
             ChangeStuffByScore();
             if (score > 150 && !HasShowAd)
             {
-                HasShowAd = false;
+                HasShowAd = true;
                 if (!Global.HasRemoveAd&& TJCfg.adOpen) MessageTip.Instance.ToastText("恭喜玩家解锁新的道具，任意消费可享受vip特权，体验无广告纯净版。");
                 if (!Global.HasRemoveAd && TJApp.channel.Equals("huawei")) 
                 {

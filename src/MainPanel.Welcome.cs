@@ -555,7 +555,7 @@ public partial class MainPanel : PanelLogic
 
     protected override void OnOpen(object[] showParams)
     {
-        base.Open(showParams);
+        base.OnOpen(showParams);
         if (showParams.Length > 0)
         {
             GraphicRaycaster gr = this.GetComponent<GraphicRaycaster>();

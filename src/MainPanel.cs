@@ -205,7 +205,7 @@ public partial class MainPanel : PanelLogic
         BindCloth(maleCloth, maleRoot);
         BindCloth(femaleCloth, femaleRoot);
         BindCloth1(female1Cloth, femaleRoot);
-        BindCloth1(male1Cloth, femaleRoot);
+        BindCloth1(male1Cloth, maleRoot);
 
         BindClothBtns(maleClothBtn, maleBtnRoot);
         BindClothBtns(femaleClothBtn, femaleBtnRoot);
@@ -217,6 +217,7 @@ public partial class MainPanel : PanelLogic
         BindMaleBtns();
         BindFemaleBtns();
         SelectClothType(ClothType.Hair, Gender.FEMALE, false);
+        btnTween = false;
         SelectClothType(ClothType.Hair, Gender.MALE, false);
 
         InitFemaleCloth();
@@ -484,7 +485,7 @@ public partial class MainPanel : PanelLogic
                         }
                         else
                         {
-                            Player.instance.female.ResetCloth();
+                            Player.instance.activePet.ResetCloth();
                             for (int j = 0; j < datas[index].clothes.Length; j++)
                             {
                                 if (Player.instance.allClothes.Contains(datas[index].clothes[j]))

@@ -138,6 +138,7 @@ public class MaterialShopPanel : PanelLogic
             Player.instance.items.TryGetValue( id, out NumOfPlayer);
             if ((count - NumOfPlayer) > 0)
             {
+                stuff[ID.Count].transform.parent.gameObject.SetActive(true);
                 stuff[ID.Count].GetComponent<Image>().sprite = Resources.Load<Sprite>("Image/Stuff/" + s[i].Split(':')[0]);
                 stuff[ID.Count].transform.parent.FindChild<Text>("Text").text = (count - NumOfPlayer).ToString();
                 needCoinNum += (int.Parse(TemplateManager.GetTemplateData<StuffInfoData>().GetTemplate(id).Price)) * (count - NumOfPlayer);
@@ -220,7 +221,7 @@ public class MaterialShopPanel : PanelLogic
 
     protected override void OnOpen(object[] showParams)
     {
-        base.Open(showParams);
+        base.OnOpen(showParams);
         Ads.Event("entrance_shop3", string.Empty, string.Empty);
         downText = gameObject.FindChild("down").FindChild<Text>("Text");
         ClothInfo data = (ClothInfo)showParams[0];

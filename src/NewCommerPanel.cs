@@ -15,7 +15,7 @@ public class NewCommerPanel : PanelLogic
     }
     protected override void OnOpen(object[] showParams)
     {
-        base.Open(showParams);
+        base.OnOpen(showParams);
         BindButton("GetBtn", Get);
     }
     void Awake() {

@@ -23,7 +23,7 @@ using UnityEngine.UI;
         }
         protected override void OnOpen(object[] showParams)
         {
-            base.Open(showParams);
+            base.OnOpen(showParams);
             if (showParams.Length>0)
             {
                 BindButton("ShareBtn", () => Share());
@@ -37,7 +37,6 @@ using UnityEngine.UI;
             }
             SoundManager.Play(SoundManager.SoundType.photo);
             white.GetComponent<Image>().DOFade(0, 0.3f).OnComplete(ShowScreenShot).SetEase(Ease.Linear);
-            Invoke("ShowScreenShot", 0.3f);
         }
         
         private void ShowScreenShot()

@@ -677,37 +677,41 @@ public class Plan : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHand
             if (gs.Length > 1 && gs[0].blockType != gs[1].blockType) {
                 mergeA = true;
                 mergeB = true;
+                Coroutine stepA = null;
+                Coroutine stepB = null;
                 while (mergeA || mergeB) {
                     if (mergeA) {
-                        EffectTimer.Do(checkMerge(gs[0], true));
+                        stepA = EffectTimer.Do(checkMerge(gs[0], true));
                     }
 
                     if (mergeB) {
-                        EffectTimer.Do(checkMerge(gs[1], false));
+                        stepB = EffectTimer.Do(checkMerge(gs[1], false));
                     }
 
                     if (mergeA || mergeB) {
                         SoundManager.Play(SoundManager.SoundType.join);
-                        // checkMerge clears the flag only after its own logic runs. This wait
-                        // gives it time before the flag is tested again.
-                        yield return (new WaitForSeconds(0.3f));
+                        // A merging step paints its upgraded tile before it ends, so the flags are
+                        // tested again only after both steps have run to their end.
+                        yield return stepA;
+                        yield return stepB;
                     }
                 }
 
             } else {
                 mergeA = true;
+                Coroutine step = null;
                 while (mergeA) {
                     if (gs.Length == 1) {
-                        EffectTimer.Do(checkMerge(gs[0], true));
+                        step = EffectTimer.Do(checkMerge(gs[0], true));
                     } else if (lightonBlock != null && lightonBlock.grid == gs[0]) {
-                        EffectTimer.Do(checkMerge(gs[0], true));
+                        step = EffectTimer.Do(checkMerge(gs[0], true));
                     } else {
-                        EffectTimer.Do(checkMerge(gs[1], true));
+                        step = EffectTimer.Do(checkMerge(gs[1], true));
                     }
 
                     if (mergeA) {
                         SoundManager.Play(SoundManager.SoundType.join);
-                        yield return (new WaitForSeconds(0.3f));
+                        yield return step;
                     }
                 }
             }

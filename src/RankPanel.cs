@@ -12,7 +12,7 @@ public class RankPanel : PanelLogic
     }
     protected override void OnOpen(object[] showParams)
     {
-        base.Open(showParams);
+        base.OnOpen(showParams);
     }
     protected override void OnClose(bool pushSelf)
     {

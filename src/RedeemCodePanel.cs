@@ -33,7 +33,7 @@ public class RedeemCodePanel : PanelLogic
     }
     protected override void OnOpen(object[] showParams)
     {
-        base.Open(showParams);
+        base.OnOpen(showParams);
         gameObject.FindChild("info").SetActive(false);
 
     }

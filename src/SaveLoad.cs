@@ -29,7 +29,7 @@ public class SaveLoad
 		string path = string.Empty;
 		if (Application.platform == RuntimePlatform.Android)
 		{
-			return Application.persistentDataPath.Replace(".apk", "/Documents/").Replace("app","");
+			return Application.persistentDataPath.Replace(".apk", "/Documents/") + "/";
 		}
 		else if (Application.platform == RuntimePlatform.IPhonePlayer)
 		{
@@ -81,18 +81,20 @@ public class SaveLoad
     public static void SaveData(System.Object obj, Type iFileType)
     {
         string path = GetDocumentPath()+filename;
-		// FileMode.Create truncates first, so a failed Serialize leaves an empty or partial file
-		// that later loads as null. Only SerializationException is caught; IO errors reach the
-		// caller.
-		FileStream streamWriter = new FileStream(path, FileMode.Create);
+		// The data is serialized in memory first and the file is rewritten only when that worked,
+		// so a failed Serialize leaves the previous save in place. The failure is logged as an
+		// error; IO errors reach the caller.
+		MemoryStream streamWriter = new MemoryStream();
         BinaryFormatter formatter = new BinaryFormatter();
 
         try
         {
 			formatter.Serialize(streamWriter, obj);
+			File.WriteAllBytes(path, streamWriter.ToArray());
         }
-        catch (SerializationException)
+        catch (SerializationException ex)
         {
+			Debug.LogError("GH:Failed to serialize. Reason: " + ex.Message);
         }
         finally
         {

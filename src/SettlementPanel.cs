@@ -193,7 +193,7 @@ public class SettlementPanel : PanelLogic
 
     protected override void OnOpen(params object[] showParams)
     {
-        base.Open(showParams);
+        base.OnOpen(showParams);
         promptText.SetActive(false);
 
         if (!TJCfg.adOpen)

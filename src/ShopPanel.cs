@@ -108,7 +108,7 @@ public class ShopPanel : PanelLogic
 
     protected override void OnOpen(params object[] showParams)
     {
-        base.Open(showParams);
+        base.OnOpen(showParams);
         Ads.Event("entrance_shop2",string.Empty,string.Empty);
         SetPurchaseState();
         Player.instance.CheckReceiveEnable();

@@ -118,6 +118,8 @@ public class SignInPanel : PanelLogic
                          SignInfo data = TemplateManager.GetTemplateData<SignInfoData>().GetTemplate(d); ;
                          // Coins are doubled here; the template itself holds the single reward.
                          UIManager.CreatePanel<AwardPanel>(true, "coin:" + (2 * data.Coin).ToString());
+                         root.FindChild("HasGet").SetActive(true);
+                         root.FindChild("ShouldSignImage").SetActive(false);
                          FreeGetSignRewardBtn.gameObject.SetActive(false);
                          GetDoubleSignRewardByADBtn.gameObject.SetActive(false);
                      });
@@ -146,6 +148,8 @@ public class SignInPanel : PanelLogic
                     }
                     SignInfo data = TemplateManager.GetTemplateData<SignInfoData>().GetTemplate(d); ;
                     UIManager.CreatePanel<AwardPanel>(true, "coin:" + 2 * data.Coin);
+                    root.FindChild("HasGet").SetActive(true);
+                    root.FindChild("ShouldSignImage").SetActive(false);
                     FreeGetSignRewardBtn.gameObject.SetActive(false);
                     GetDoubleSignRewardByADBtn.gameObject.SetActive(false);
                 });
@@ -174,7 +178,6 @@ public class SignInPanel : PanelLogic
 
             UIManager.CreatePanel<AwardPanel>(true, "coin:" + data.Coin);
 
-            // Only this path updates the slot visuals; the ad paths just hide the buttons.
             root.FindChild("HasGet").SetActive(true);
             root.FindChild("ShouldSignImage").SetActive(false);
             FreeGetSignRewardBtn.gameObject.SetActive(false);
@@ -184,8 +187,8 @@ public class SignInPanel : PanelLogic
     }
 
     /// <summary>
-    /// Slot index is 0-based against SignDay % 7, so after 7 signed days the row starts over with
-    /// every slot unsigned again.
+    /// Slot index is 0-based against SignDay % 7, so after 7 signed days the row starts over on the
+    /// next day; on the day the seventh is signed all seven slots show signed.
     /// </summary>
     private DayState CheckDayState(int index)
     {
@@ -208,9 +211,9 @@ public class SignInPanel : PanelLogic
         }
         else
         {
-            // After signing, SignDay already counts today, so slots below SignDay % 7 include
-            // today's.
-            if (index < Player.instance.SignDay % 7)
+            // After signing, SignDay already counts today, so the slots up to today's (1 to 7 in
+            // the cycle) are signed.
+            if (index < (Player.instance.SignDay - 1) % 7 + 1)
             {
                 return DayState.signed;
             }
@@ -233,7 +236,7 @@ public class SignInPanel : PanelLogic
         var d = Player.instance.SignDay % 7;
         if (Player.instance.CheckTodaySignInState())
         {
-            return d;
+            return (Player.instance.SignDay - 1) % 7 + 1;
         }
         else
         {
@@ -245,7 +248,7 @@ public class SignInPanel : PanelLogic
     protected override void OnOpen(object[] showParams)
     {
 
-        Open(showParams);
+        base.OnOpen(showParams);
 
     }
 

@@ -46,12 +46,12 @@ public class TemplateDict<K, T> : TemplateData
     public override void BuildIni(string text)
     {
         List<T> list = new List<T>();
-        // Text containing "=" is read as "key=value" lines split on "\n"; otherwise every "\r\n"
-        // line becomes both Key and Value. T needs settable string properties named Key and Value,
-        // or SetValue throws.
+        // Text containing "=" is read as "key=value" lines split on "\r\n" or "\n"; otherwise
+        // every "\r\n" line becomes both Key and Value. T needs settable string properties named
+        // Key and Value, or SetValue throws.
         if (text.Contains("="))
         {
-            string[] allRow = text.Split(new string[] { "\n" }, StringSplitOptions.RemoveEmptyEntries);
+            string[] allRow = text.Split(new string[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);
             for (int index = 0; index < allRow.Length; index++)
             {
                 T t = System.Activator.CreateInstance<T>();

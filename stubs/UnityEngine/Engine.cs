@@ -203,6 +203,7 @@ namespace UnityEngine
             co.kind = 0; co.afterFrame = Time.frameCount;
             if (y is WaitForSeconds) { co.kind = 1; co.until = Time.time + ((WaitForSeconds)y).m_Seconds; }
             else if (y is WaitForEndOfFrame) { co.kind = 2; if (!s_EndPhase) co.afterFrame--; }
+            else if (y is Coroutine) { co.kind = 3; co.waitFor = (Coroutine)y; }
             // Waits that end together resume in the order they were registered.
             s_Coroutines.Remove(co); s_Coroutines.Add(co);
         }
@@ -221,6 +222,7 @@ namespace UnityEngine
                     {
                         case 1: ready = !endPhase && Time.frameCount > co.afterFrame && Time.time >= co.until; break;
                         case 2: ready = endPhase && Time.frameCount > co.afterFrame; break;
+                        case 3: ready = !endPhase && co.waitFor.done; break;
                         default: ready = !endPhase && Time.frameCount > co.afterFrame; break;
                     }
                     if (ready) Advance(co);
@@ -266,6 +268,7 @@ namespace UnityEngine
         internal MonoBehaviour owner;
         internal IEnumerator routine;
         internal bool done;
+        internal Coroutine waitFor;
         internal int kind, afterFrame;
         internal float until;
     }

@@ -22,7 +22,8 @@ public abstract class GameTest : IDisposable
 
     protected GameTest()
     {
-        dataDir = Path.Combine(Path.GetTempPath(), "gametest", Guid.NewGuid().ToString("N"));
+        // As on Android, the data folder sits in the package's folder, whose name holds "app".
+        dataDir = Path.Combine(Path.GetTempPath(), "gametest", Guid.NewGuid().ToString("N"), "com.example.app", "files");
         Directory.CreateDirectory(dataDir);
         Restart();
     }

@@ -80,6 +80,14 @@ public class MainScreenTests : GameTest
         Do("click ClothPanel/SelectedCloth/ClothPrefab#1");
         Assert.Equal(10001, Player.instance.female.wearing[(int)ClothType.Dress]);
         Assert.Equal(10003, Player.instance.female.wearing[(int)ClothType.Coat]);
+        // The male's hair tab is open from the start; his suit dresses him and leaves her as she is.
+        Assert.Contains("[button off]", Text("ClothPanel/MaleBtns/Hair"));
+        Player.instance.SelectActivePet(Gender.MALE);
+        Wait(1);
+        Do("click MaleBtns/Suit");
+        Do("click ClothPanel/SelectedCloth/ClothPrefab#1");
+        Assert.Equal(10003, Player.instance.female.wearing[(int)ClothType.Coat]);
+        Assert.Equal(10001, Player.instance.male.wearing[(int)ClothType.Dress]);
         Do("click ClothPanel/SelectedCloth/ClothPrefab#2");
         Assert.Contains("一件还没有", Text("DialogPanel"));
         Do("click DialogPanel/YesBtn");

@@ -152,7 +152,9 @@ public class RoundTests : GameTest
     public void FullBoardSettlementPaysScoreCoinsExpMaterialsThenPlaysAgain()
     {
         PlayerPrefs.SetString("ownedMaterial", "{\"keys\":[106],\"values\":[2]}");
-        Round(Save(1000, (x, y) => Full(x, y, 6, 5)));
+        PlayerPrefs.SetInt("SettlementPanel", 1);
+        Round(Save(995, (x, y) => Full(x, y, 6, 5)));
+        Global.AddScore(5);
         DropAt(6, 5);
         Assert.True(Commit.instance.CommitPanel.activeSelf);
         CloseEndPrompts();
@@ -161,6 +163,10 @@ public class RoundTests : GameTest
         Assert.Equal("1000", string.Concat(digits.Select(t => t.text)));
         Assert.Contains("+200", Text("CoinAddText"));
         Assert.Contains("\"2\"", Text("Text6"));
+        // A new best score shows the record; going on brings up its share button.
+        Do("click GoOn");
+        Wait(1);
+        Assert.NotNull(GameObject.Find("ShareHighScore"));
         Do("click RestartBtn");
         Assert.False(UIManager.HasPanel<SettlementPanel>());
         Assert.Equal(200, Coins);
@@ -280,7 +286,7 @@ public class RoundTests : GameTest
 
     [Theory]
     [InlineData(3100, "2650", "3100")]
-    [InlineData(4500, "4300", "4900")]
+    [InlineData(4900, "4300", "4900")]
     public void BandsPast3100AreMadeIn900PointSteps(int score, string first, string last)
     {
         Round(Save(score, (x, y) => 0));

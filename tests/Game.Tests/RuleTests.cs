@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using UnityPlayer;
 using UnityEngine;
@@ -103,6 +104,9 @@ public class RuleTests : GameTest
         p.CostItem(shoes, null);
         System.DateTime done = p.doingClothes[10007];
         Assert.InRange(p.GetTime(10007), 1, shoes.MakeTime);
+        Assert.True(File.Exists(Path.Combine(dataDir, "CSData.dat")));
+        // A save that can't be serialized leaves the last one in place.
+        SaveLoad.SaveData(p, typeof(CSData));
         Restart();
         p = Player.instance;
         Assert.Equal(400, p.GetCoinInt());

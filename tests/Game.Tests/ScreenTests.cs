@@ -188,6 +188,10 @@ public class ScreenTests : GameTest
         Assert.Equal(3, Bag("102"));
         Assert.Equal(4, Bag("104"));
         Assert.Equal(0, Bag("101") + Bag("103") + Bag("105") + Bag("106"));
+        Do("click AwardPanel/CloseBtn");
+        UIManager.CreatePanel<AwardPanel>(true, ":0", "101:5", "coin:30");
+        Assert.Equal(5, Bag("101"));
+        Assert.Equal(870, Coins);
     }
 
     [Fact]
