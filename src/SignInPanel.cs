@@ -213,7 +213,7 @@ public class SignInPanel : PanelLogic
         {
             // After signing, SignDay already counts today, so the slots up to today's (1 to 7 in
             // the cycle) are signed.
-            if (index < (Player.instance.SignDay - 1) % 7 + 1)
+            if (index < GetToDay())
             {
                 return DayState.signed;
             }
