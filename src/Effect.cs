@@ -19,7 +19,7 @@ public static class Effect
     /// <summary>
     /// A merged tile flies to the merge cell.
     /// </summary>
-    public static void Create1(Block.BlockType type, Vector3 from, Vector3 to)
+    public static void CreateFly(Block.BlockType type, Vector3 from, Vector3 to)
     {
         GameObject go = Make(Resources.Load<GameObject>("Effect/Tile"), from);
         go.GetComponent<Image>().sprite = Block.GetSprite(type);
@@ -29,7 +29,7 @@ public static class Effect
     /// <summary>
     /// A tile bursts.
     /// </summary>
-    public static void Create2(Block.BlockType type, Vector3 pos)
+    public static void CreateBurst(Block.BlockType type, Vector3 pos)
     {
         GameObject go = Make(Resources.Load<GameObject>("Effect/Tile"), pos);
         Image image = go.GetComponent<Image>();
@@ -41,7 +41,7 @@ public static class Effect
     /// <summary>
     /// The blast of a tile past the top tier.
     /// </summary>
-    public static void Create3(Vector3 pos, Vector3 scale)
+    public static void CreateBlast(Vector3 pos, Vector3 scale)
     {
         GameObject go = Make(Resources.Load<GameObject>("Effect/Blast"), pos);
         go.transform.localScale = Vector3.zero;

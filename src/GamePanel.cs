@@ -156,11 +156,11 @@ public class GamePanel:PanelLogic{
         {
             // The first three back presses open the confirm dialog. After that, back saves and
             // leaves directly.
-            var num = PlayerPrefs.GetInt("FirstBack", 0);
-            if (num < 3)
+            var backCount = PlayerPrefs.GetInt("FirstBack", 0);
+            if (backCount < 3)
             {
-                num++;
-                PlayerPrefs.SetInt("FirstBack", num);
+                backCount++;
+                PlayerPrefs.SetInt("FirstBack", backCount);
                 Ads.Event("back");
                 dialog.SetActive(true);
                 dialog.GetComponent<Canvas>().sortingOrder = 5 + 1;
@@ -259,8 +259,7 @@ public class GamePanel:PanelLogic{
        if(!Global.HasRemoveAd)
        TJAds.ShowBanner(new TJAds.Param { place = TJAds.Place.congratulation });
         Player.instance.GameTimes++;
-        int count = PlayerPrefs.GetInt("newGame", 1);
-        if (count == 1)
+        if (PlayerPrefs.GetInt("newGame", 1) == 1)
         {
             Debug.Log("new game");
         }
@@ -328,11 +327,11 @@ public class GamePanel:PanelLogic{
         {
             // Slider fraction is the position within the band. Example: Min 1, Max 301, score 151
             // gives 150/300 = 0.5.
-            int min = score - currentScoreInfo.Min;
+            int offset = score - currentScoreInfo.Min;
             int total = currentScoreInfo.Max-currentScoreInfo.Min;
             // total is Max - Min, so a band with Min equal to Max divides by zero here, giving
             // Infinity or NaN rather than an exception because the division is in float.
-            SetSliderTarget((float)min / total);
+            SetSliderTarget((float)offset / total);
             CheckStuffs();
         }
     }
@@ -340,27 +339,27 @@ public class GamePanel:PanelLogic{
     TargetStuff addStuff = null;
     void CheckStuffs()
     {
-        int tempkey = 0;
+        int reachedKey = 0;
         // Only the first reached threshold in enumeration order is taken per call, so one score
-        // jump past several thresholds awards one of them now and leaves the rest in targetCount
+        // jump past several thresholds awards one of them now and leaves the rest in pendingTargets
         // for later score changes.
-        foreach (var item in targetCount)
+        foreach (var item in pendingTargets)
         {
             if (item.Key <= Global.Score )
             {
                 index++;
-                tempkey = item.Key;
+                reachedKey = item.Key;
                 addStuff = item.Value;
                 break;
             }
         }
-        // A tempkey of zero means nothing was reached. It works because real thresholds are parsed
+        // A reachedKey of zero means nothing was reached. It works because real thresholds are parsed
         // from Points and are expected to be positive.
-        if (tempkey != 0)
+        if (reachedKey != 0)
         {
             // The key is removed before awarding, so the same threshold cannot be granted twice
             // while the scale tween is still running.
-            targetCount.Remove(tempkey);
+            pendingTargets.Remove(reachedKey);
             GetReward();
             addStuff.aniRoot.transform.DOScale(1.1f, 0.2f).OnComplete(delegate ()
             {
@@ -472,7 +471,7 @@ public class GamePanel:PanelLogic{
 
 
 
-    Dictionary<int, TargetStuff> targetCount;
+    Dictionary<int, TargetStuff> pendingTargets;
 
     void ChangeStuffByScore(bool first = false)
     {
@@ -487,7 +486,7 @@ public class GamePanel:PanelLogic{
 
         // The target map is rebuilt on every band change. Thresholds already at or below the score
         // are marked as collected and are never added, so they cannot be awarded again.
-        targetCount = new Dictionary<int, TargetStuff>();
+        pendingTargets = new Dictionary<int, TargetStuff>();
 
         var lastStuffIndexes = PlayerPrefs.GetString("LasetIndexes");
         if (first)
@@ -570,10 +569,10 @@ public class GamePanel:PanelLogic{
             Text number = image.gameObject.FindChild<Text>("stuffScore");
             number.text = scores[i];
             // The loop variable is copied so each button's closure keeps its own slot.
-            int index = i;
+            int slot = i;
             BindButton(image.GetComponent<Button>(), delegate ()
             {
-                MsgBox(scores[index]);
+                MsgBox(scores[slot]);
             });
            
             // The template key is taken from the sprite's ToString text up to the first space,
@@ -629,7 +628,7 @@ public class GamePanel:PanelLogic{
             {
                 target.aniRoot.FindChild("Geted").SetActive(false);
                 target.aniRoot.FindChild("Geted1").SetActive(false);
-                targetCount.Add(UtilTools.IntParse(scores[i]), target);
+                pendingTargets.Add(UtilTools.IntParse(scores[i]), target);
             }
             image.FindChild<Text>("Text").text = target.Num.ToString();
             title.text = info.Name;
@@ -643,10 +642,10 @@ public class GamePanel:PanelLogic{
     {
         // Count is MCountBase plus 0 to MCountChange-1, because the integer Random.Range excludes
         // its upper bound. The result is clamped to at least 1.
-        int num = info.MCountBase;
-        num += UnityEngine.Random.Range(0, info.MCountChange);
-        if (num < 1) num = 1;
-        return num;
+        int count = info.MCountBase;
+        count += UnityEngine.Random.Range(0, info.MCountChange);
+        if (count < 1) count = 1;
+        return count;
     }
 
     /// <summary>
@@ -788,14 +787,14 @@ public class GamePanel:PanelLogic{
     {
         plan.SetActive(true);
     }
-    public void ShowTips(string id, int num, int index)
+    public void ShowTips(string id, int shortfall, int index)
     {
       ClothInfo cloth=  TemplateManager.GetTemplateData<ClothInfoData>().GetTemplate(StuffHelper.clothID);
         BindAtlasSpriteFitSize(Tip.FindChild<UGUISprite>("Image"), AtlasManager.instance.GetAtlas((Gender)cloth.Gender, (ClothType)cloth.Type), cloth.IconPath);
         Tip.FindChild<Text>("Text (1)").text = cloth.Name;
-        if (num > 0)
+        if (shortfall > 0)
         {
-            tipText.text = "还差" + num.ToString() + "个" + TemplateManager.GetTemplateData<StuffInfoData>().GetTemplate(id).Name + "哦！";
+            tipText.text = "还差" + shortfall.ToString() + "个" + TemplateManager.GetTemplateData<StuffInfoData>().GetTemplate(id).Name + "哦！";
         }
         else
         {
@@ -804,12 +803,12 @@ public class GamePanel:PanelLogic{
         }
         // Every call clones the template Tip, so several tips can be on screen at once. HideTips
         // destroys each clone after about 3 seconds in total.
-        GameObject temp = GameObject.Instantiate(Tip);
-        temp.transform.SetParent(Tips.transform);
-        temp.transform.localPosition = Tip.transform.localPosition;
-        temp.SetActive(true);
+        GameObject tipClone = GameObject.Instantiate(Tip);
+        tipClone.transform.SetParent(Tips.transform);
+        tipClone.transform.localPosition = Tip.transform.localPosition;
+        tipClone.SetActive(true);
 
-        StartCoroutine(HideTips(temp));
+        StartCoroutine(HideTips(tipClone));
     }
     IEnumerator HideTips(GameObject tip)
     {

@@ -38,7 +38,7 @@ public class Plan : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHand
     /// </summary>
     public static int materialBlock = -1;
     private bool isTwoSame;
-    public static int index;
+    public static int materialIndex;
     private int count = 1;
 
     private Block lightonBlock;
@@ -74,7 +74,7 @@ public class Plan : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHand
         // placed on the board.
         count++;
         if (count > 30 && !NewPlayer.isNew && !Plan.hasMaterial) {
-            RandomSetStuff(LevelPanel.level, out index);
+            RandomSetStuff(LevelPanel.level, out materialIndex);
         }
     }
 
@@ -82,12 +82,12 @@ public class Plan : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHand
         count++;
         // The material rolls on every 12th refresh.
         if (count % 12 == 0 && !NewPlayer.isNew && !Plan.hasMaterial) {
-            RandomSetStuff(LevelPanel.level, out index);
+            RandomSetStuff(LevelPanel.level, out materialIndex);
         }
     }
 
     public void NewPlayerSetStuff() {
-        RandomSetStuff(LevelPanel.level, out index);
+        RandomSetStuff(LevelPanel.level, out materialIndex);
     }
 
 
@@ -140,13 +140,13 @@ public class Plan : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHand
             ranges[maxLen - 1 - i] += t;
         }
 
-        float temp = Random.value * 100;
+        float roll = Random.value * 100;
         for (int i = 0; i < maxLen; i++) {
             float r = 0;
             for (int j = 0; j <= i; j++) {
                 r += ranges[j];
             }
-            if (temp < r) {
+            if (roll < r) {
                 // Slots are walked against the running sum, and the return value is inverted, so
                 // slot 0 maps to the highest tier.
                 return maxLen - i;
@@ -207,7 +207,7 @@ public class Plan : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHand
         }
 
         if (hasMaterial) {
-            blocks[materialBlock].ChangeImg(GamePanel.instance.stuffBorderSp[index]);
+            blocks[materialBlock].ChangeImg(GamePanel.instance.stuffBorderSp[materialIndex]);
             // A leftover rotation from an earlier RotateImg would draw the material sideways, so
             // it is reset first.
             if (blocks[materialBlock].materialImg.transform.rotation != Quaternion.identity) {
@@ -226,7 +226,7 @@ public class Plan : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHand
     /// Re-rolls the types and shape for a new piece, then lays it out the same way as refresh.
     /// </summary>
     public void Reflash() {
-        // The material roll runs first, so that hasMaterial and index are already set when the
+        // The material roll runs first, so that hasMaterial and materialIndex are already set when the
         // layout code below reads them.
         EmergeStuff2(null);
 
@@ -278,7 +278,7 @@ public class Plan : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHand
         }
 
         if (hasMaterial) {
-            blocks[materialBlock].ChangeImg(GamePanel.instance.stuffBorderSp[index]);
+            blocks[materialBlock].ChangeImg(GamePanel.instance.stuffBorderSp[materialIndex]);
             if (blocks[materialBlock].materialImg.transform.rotation != Quaternion.identity) {
                 Debug.Log("not right!!!");
                 blocks[materialBlock].materialImg.transform.rotation = Quaternion.identity;
@@ -305,16 +305,16 @@ public class Plan : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHand
             } else {
                 foreach (Grid grid in Grid.Empty) {
 
-                    bool isTrue = true;
+                    bool fits = true;
                     for (int i = 1; i < plan.node.GetLength(0); ++i) {
                         int x = grid.X + plan.node[i, 0];
                         int y = grid.Y + plan.node[i, 1];
                         if (x < 0 || x > Grid.Grids.GetLength(0) - 1 || y < 0 || y > Grid.Grids.GetLength(1) - 1 || Grid.Grids[x, y] == null || Grid.Grids[x, y].empty == false) {
-                            isTrue = false;
+                            fits = false;
                             break;
                         }
                     }
-                    if (isTrue) {
+                    if (fits) {
                         count++;
                     }
 
@@ -376,16 +376,16 @@ public class Plan : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHand
 
                 // Counts down the partner cells. The drop is valid only when every one of them is
                 // empty and enabled.
-                int isTrue = node.GetLength(0) - 1;
+                int partnersLeft = node.GetLength(0) - 1;
                 for (int i = 1; i < node.GetLength(0); ++i) {
                     int x = grid.X + node[i, 0];
                     int y = grid.Y + node[i, 1];
                     if (Grid.OutIndex(x, y) == false && Grid.Grids[x, y] != null && Grid.Grids[x, y].empty && Grid.Grids[x, y].Enable) {
                         blocks[i].grid = Grid.Grids[x, y];
-                        isTrue--;
+                        partnersLeft--;
                     }
                 }
-                if (isTrue == 0) {
+                if (partnersLeft == 0) {
                     return true;
                 }
             }
@@ -408,16 +408,16 @@ public class Plan : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHand
             int[,] plan = GetPlanType(a);
             foreach (var grid in Grid.Empty) {//每一个空格子
 
-                bool isTrue = true;
+                bool fits = true;
                 for (int i = 1; i < plan.GetLength(0); ++i) {
                     int x = grid.X + plan[i, 0];
                     int y = grid.Y + plan[i, 1];
                     if (Grid.OutIndex(x, y) || Grid.Grids[x, y] == null || Grid.Grids[x, y].empty == false) {
-                        isTrue = false;
+                        fits = false;
                         break;
                     }
                 }
-                if (isTrue) {
+                if (fits) {
                     planTypes.Add(a);
                 }
             }
@@ -461,7 +461,7 @@ public class Plan : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHand
     /// more is found, or when the merge reaches past x7, and the CheckMerge loop stops on that
     /// flag.
     /// </summary>
-    IEnumerator checkMerge(Grid g, bool merge) {
+    IEnumerator checkMerge(Grid g, bool sideA) {
         Grid.tempSame.Clear();
         g.FindSame();
         int len = Grid.tempSame.Count;
@@ -477,8 +477,8 @@ public class Plan : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHand
                     Grid.material.Remove(grid);
                     if (StuffHelper.clothID != -1 && GamePanel.instance.finishCollect[index] == false) {
 
-                        int _index = StuffHelper.CheckNum(GamePanel.instance.stuffSp[index].ToString().Split(' ')[0]);
-                        GamePanel.instance.ShowTips(GamePanel.instance.stuffSp[index].ToString().Split(' ')[0], _index, index);
+                        int shortfall = StuffHelper.CheckNum(GamePanel.instance.stuffSp[index].ToString().Split(' ')[0]);
+                        GamePanel.instance.ShowTips(GamePanel.instance.stuffSp[index].ToString().Split(' ')[0], shortfall, index);
                     }
 
                 }
@@ -488,7 +488,7 @@ public class Plan : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHand
                 if (grid != g) {
 
 
-                    Effect.Create1(grid.blockType, grid.transform.position, g.transform.position);
+                    Effect.CreateFly(grid.blockType, grid.transform.position, g.transform.position);
                     grid.SetSprite(Block.BlockType.none);
                 }
             }
@@ -499,7 +499,7 @@ public class Plan : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHand
             // The tier is raised here and checked against x7. A merge past x7 produces no new
             // tile, so the chain ends.
             if (++blockType > Block.BlockType.x7) {
-                if (merge) {
+                if (sideA) {
                     mergeA = false;
                 } else {
                     mergeB = false;
@@ -517,14 +517,14 @@ public class Plan : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHand
             if (blockType < Block.BlockType.x8) {
                 g.SetSprite(blockType);
             } else {
-                Global.MaxType = 8;
+                Global.MaxType = (int)Block.BlockType.x8;
                 Global.Star += 1;
 
                 GamePanel.instance.superStuffCount++;
                 Effect.CollectMaterial(g.superStuffImg, GamePanel.instance.superStuffTf);
                 g.SetSprite(Block.BlockType.none);
 
-                Effect.Create3(g.transform.position, Vector3.one * 1.5f);
+                Effect.CreateBlast(g.transform.position, Vector3.one * 1.5f);
 
                 yield return (new WaitForSeconds(0.1f));
                 score = 0;
@@ -533,16 +533,16 @@ public class Plan : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHand
                 // this layout. Each cleared tile scores double its tier.
                 int X = g.X - 1;
                 int Y = g.Y - 1;
-                int scorre;
+                int tileScore;
 
                 if (!Grid.OutIndex(X, Y) && Grid.Grids[X, Y] != null && !Grid.Grids[X, Y].empty) {
                     InBombGridMaterial(X, Y);
-                    scorre = (int)(Grid.Grids[X, Y].blockType) * 2;
-                    ScoreTag.Create(Grid.Grids[X, Y].transform.position, "+" + scorre.ToString());
-                    score += scorre;
+                    tileScore = (int)(Grid.Grids[X, Y].blockType) * 2;
+                    ScoreTag.Create(Grid.Grids[X, Y].transform.position, "+" + tileScore.ToString());
+                    score += tileScore;
 
 
-                    Effect.Create2(Grid.Grids[X, Y].blockType, Grid.Grids[X, Y].transform.position);
+                    Effect.CreateBurst(Grid.Grids[X, Y].blockType, Grid.Grids[X, Y].transform.position);
 
                     Grid.Grids[X, Y].SetSprite(Block.BlockType.none);
                 }
@@ -551,10 +551,10 @@ public class Plan : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHand
                 Y = g.Y + 1;
                 if (!Grid.OutIndex(X, Y) && Grid.Grids[X, Y] != null && !Grid.Grids[X, Y].empty) {
                     InBombGridMaterial(X, Y);
-                    scorre = (int)(Grid.Grids[X, Y].blockType) * 2;
-                    ScoreTag.Create(Grid.Grids[X, Y].transform.position, "+" + scorre.ToString());
-                    score += scorre;
-                    Effect.Create2(Grid.Grids[X, Y].blockType, Grid.Grids[X, Y].transform.position);
+                    tileScore = (int)(Grid.Grids[X, Y].blockType) * 2;
+                    ScoreTag.Create(Grid.Grids[X, Y].transform.position, "+" + tileScore.ToString());
+                    score += tileScore;
+                    Effect.CreateBurst(Grid.Grids[X, Y].blockType, Grid.Grids[X, Y].transform.position);
 
                     Grid.Grids[X, Y].SetSprite(Block.BlockType.none);
                 }
@@ -563,10 +563,10 @@ public class Plan : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHand
                 Y = g.Y - 2;
                 if (!Grid.OutIndex(X, Y) && Grid.Grids[X, Y] != null && !Grid.Grids[X, Y].empty) {
                     InBombGridMaterial(X, Y);
-                    scorre = (int)(Grid.Grids[X, Y].blockType) * 2;
-                    ScoreTag.Create(Grid.Grids[X, Y].transform.position, "+" + scorre.ToString());
-                    score += scorre;
-                    Effect.Create2(Grid.Grids[X, Y].blockType, Grid.Grids[X, Y].transform.position);
+                    tileScore = (int)(Grid.Grids[X, Y].blockType) * 2;
+                    ScoreTag.Create(Grid.Grids[X, Y].transform.position, "+" + tileScore.ToString());
+                    score += tileScore;
+                    Effect.CreateBurst(Grid.Grids[X, Y].blockType, Grid.Grids[X, Y].transform.position);
 
                     Grid.Grids[X, Y].SetSprite(Block.BlockType.none);
                 }
@@ -575,10 +575,10 @@ public class Plan : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHand
                 Y = g.Y + 2;
                 if (!Grid.OutIndex(X, Y) && Grid.Grids[X, Y] != null && !Grid.Grids[X, Y].empty) {
                     InBombGridMaterial(X, Y);
-                    scorre = (int)(Grid.Grids[X, Y].blockType) * 2;
-                    ScoreTag.Create(Grid.Grids[X, Y].transform.position, "+" + scorre.ToString());
-                    score += scorre;
-                    Effect.Create2(Grid.Grids[X, Y].blockType, Grid.Grids[X, Y].transform.position);
+                    tileScore = (int)(Grid.Grids[X, Y].blockType) * 2;
+                    ScoreTag.Create(Grid.Grids[X, Y].transform.position, "+" + tileScore.ToString());
+                    score += tileScore;
+                    Effect.CreateBurst(Grid.Grids[X, Y].blockType, Grid.Grids[X, Y].transform.position);
 
                     Grid.Grids[X, Y].SetSprite(Block.BlockType.none);
                 }
@@ -587,10 +587,10 @@ public class Plan : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHand
                 Y = g.Y - 1;
                 if (!Grid.OutIndex(X, Y) && Grid.Grids[X, Y] != null && !Grid.Grids[X, Y].empty) {
                     InBombGridMaterial(X, Y);
-                    scorre = (int)(Grid.Grids[X, Y].blockType) * 2;
-                    ScoreTag.Create(Grid.Grids[X, Y].transform.position, "+" + scorre.ToString());
-                    score += scorre;
-                    Effect.Create2(Grid.Grids[X, Y].blockType, Grid.Grids[X, Y].transform.position);
+                    tileScore = (int)(Grid.Grids[X, Y].blockType) * 2;
+                    ScoreTag.Create(Grid.Grids[X, Y].transform.position, "+" + tileScore.ToString());
+                    score += tileScore;
+                    Effect.CreateBurst(Grid.Grids[X, Y].blockType, Grid.Grids[X, Y].transform.position);
 
                     Grid.Grids[X, Y].SetSprite(Block.BlockType.none);
                 }
@@ -599,10 +599,10 @@ public class Plan : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHand
                 Y = g.Y + 1;
                 if (!Grid.OutIndex(X, Y) && Grid.Grids[X, Y] != null && !Grid.Grids[X, Y].empty) {
                     InBombGridMaterial(X, Y);
-                    scorre = (int)(Grid.Grids[X, Y].blockType) * 2;
-                    ScoreTag.Create(Grid.Grids[X, Y].transform.position, "+" + scorre.ToString());
-                    score += scorre;
-                    Effect.Create2(Grid.Grids[X, Y].blockType, Grid.Grids[X, Y].transform.position);
+                    tileScore = (int)(Grid.Grids[X, Y].blockType) * 2;
+                    ScoreTag.Create(Grid.Grids[X, Y].transform.position, "+" + tileScore.ToString());
+                    score += tileScore;
+                    Effect.CreateBurst(Grid.Grids[X, Y].blockType, Grid.Grids[X, Y].transform.position);
 
                     Grid.Grids[X, Y].SetSprite(Block.BlockType.none);
                 }
@@ -613,7 +613,7 @@ public class Plan : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHand
 
             }
         } else {
-            if (merge) {
+            if (sideA) {
                 mergeA = false;
             } else {
                 mergeB = false;
@@ -635,8 +635,8 @@ public class Plan : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHand
             Grid.material.Remove(Grid.Grids[x, y]);
             if (StuffHelper.clothID != -1 && GamePanel.instance.finishCollect[index] == false) {
 
-                int _index = StuffHelper.CheckNum(GamePanel.instance.stuffSp[index].ToString().Split(' ')[0]);
-                GamePanel.instance.ShowTips(GamePanel.instance.stuffSp[index].ToString().Split(' ')[0], _index, index);
+                int shortfall = StuffHelper.CheckNum(GamePanel.instance.stuffSp[index].ToString().Split(' ')[0]);
+                GamePanel.instance.ShowTips(GamePanel.instance.stuffSp[index].ToString().Split(' ')[0], shortfall, index);
             }
         }
     }
@@ -663,7 +663,7 @@ public class Plan : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHand
 
             if (hasMaterial && blockHasMaterial) {
                 if (blocks[materialBlock].materialImg.activeSelf) {
-                    blocks[materialBlock].grid.ChangeImg(GamePanel.instance.stuffSp[index], GamePanel.instance.stuffBorderSp[index]);
+                    blocks[materialBlock].grid.ChangeImg(GamePanel.instance.stuffSp[materialIndex], GamePanel.instance.stuffBorderSp[materialIndex]);
                     blocks[materialBlock].grid.ShowImg();
                     Grid.material.Add(blocks[materialBlock].grid);
                     hasMaterial = false;
@@ -807,7 +807,7 @@ public class Plan : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHand
             count++;
             if (count > 1 && !NewPlayer.isNew && !hasMaterial) {
 
-                RandomSetStuff(LevelPanel.level, out index);
+                RandomSetStuff(LevelPanel.level, out materialIndex);
 
             }
             yield return (new WaitForSeconds(1f));

@@ -213,7 +213,7 @@ public class RubbishBin : MonoBehaviour
 
         for (int i = 0; i < Plan.Plans[0].node.GetLength(0); ++i)
         {
-            Effect.Create2(Plan.Plans[0].blocks[i].blockType, Plan.Plans[0].blocks[i].transform.position);
+            Effect.CreateBurst(Plan.Plans[0].blocks[i].blockType, Plan.Plans[0].blocks[i].transform.position);
         }
 
         SoundManager.Play(SoundManager.SoundType.bomb);

@@ -44,9 +44,9 @@ public class SettlementPanel : PanelLogic
     Dictionary<int, Text> owned;
     RectTransform settlementPanelTarget;
     Button shareHighScore;
-    bool isReview = false;
+    bool isReviving = false;
     /// 判断是否可以复活
-    bool canReview = false;
+    bool canRevive = false;
     Image settlementPanelShareImage;
 
     Button GoOn;
@@ -106,7 +106,7 @@ public class SettlementPanel : PanelLogic
 
         BindButton("GoOn", GoOnHighScore);
 
-        isReview = false;
+        isReviving = false;
 
         promptText = this.FindChild("promptText");
         coinReviveBtn = this.FindChild("CoinReviveBtn");
@@ -116,7 +116,7 @@ public class SettlementPanel : PanelLogic
         {
             CoinRevive();
         }, UIBase.ButtonAniType.shake);
-        canReview = PlayerPrefs.GetInt("revievcount") == 1;//是否可以复活
+        canRevive = PlayerPrefs.GetInt("revievcount") == 1;//是否可以复活
 
         BindButton("VideoReviveBtn", () =>
         {
@@ -203,7 +203,7 @@ public class SettlementPanel : PanelLogic
 
         if (!TJCfg.adOpen || Application.internetReachability == NetworkReachability.NotReachable)
         {
-            coinReviveBtn.SetActive(canReview);
+            coinReviveBtn.SetActive(canRevive);
             videoReviveBtn.SetActive(false);
         }
         else
@@ -217,7 +217,7 @@ public class SettlementPanel : PanelLogic
             {
                 if (TJCfg.adOpen)
                 {
-                    videoReviveBtn.SetActive(canReview);
+                    videoReviveBtn.SetActive(canRevive);
                 }
                 else
                 {
@@ -273,7 +273,7 @@ public class SettlementPanel : PanelLogic
     {
         Ads.Event("Advertising revival", string.Empty, string.Empty);
 
-        isReview = true;
+        isReviving = true;
         TJAds.Param param = new TJAds.Param();
         param.cbi.Add(TJ.DevKit.EventType.发放奖励, () => {
             Revive(true);
@@ -395,32 +395,32 @@ public class SettlementPanel : PanelLogic
     /// <param name="score"></param>
     private void InitScore(int score)
     {
-        List<int> scores = new List<int>();
+        List<int> digits = new List<int>();
         if (score == 0)
         {
-            scores.Add(0);
+            digits.Add(0);
         }
         else
         {
             while (score != 0)
             {
-                scores.Add(score % 10);
+                digits.Add(score % 10);
                 score = score / 10;
             }
         }
         List<GameObject> all = new List<GameObject>();
-        scoreText.GetComponent<Text>().text = scores[0].ToString();
+        scoreText.GetComponent<Text>().text = digits[0].ToString();
 
-        if (scores.Count > 1)
+        if (digits.Count > 1)
         {
-            for (int i = 0; i < scores.Count - 1; i++)
+            for (int i = 0; i < digits.Count - 1; i++)
             {
                 all.Add(Instantiate(scoreText));
                 all[i].transform.SetParent(Score.transform);
-                all[i].GetComponent<Text>().text = scores[i + 1].ToString();
+                all[i].GetComponent<Text>().text = digits[i + 1].ToString();
             }
         }
-        switch (scores.Count)
+        switch (digits.Count)
         {
             case 2:
                 all[0].GetComponent<RectTransform>().anchoredPosition = new Vector2(-24f, 2f);
@@ -489,14 +489,14 @@ public class SettlementPanel : PanelLogic
         {
             coinDur = 0.1f;
         }
-        int tempScore = (int)Player.instance.GetCoinInt();
-        int dst = tempScore + addcoin;
-        DOTween.To(() => tempScore, x => tempScore = x, dst, coinDur).OnUpdate(() => { coinText.text = tempScore.ToString(); });
+        int shownCoins = Player.instance.GetCoinInt();
+        int dst = shownCoins + addcoin;
+        DOTween.To(() => shownCoins, x => shownCoins = x, dst, coinDur).OnUpdate(() => { coinText.text = shownCoins.ToString(); });
         int level = Player.instance.MaxLevel;
         addexp = Global.Score / 10;
         LevelInfo info = TemplateManager.GetTemplateData<LevelInfoData>().GetTemplate(level);
         float speed = 50;
-        if (level == 5)
+        if (level == (int)Level.highClass)
         {
             expText.text = "MAX";
             _name.text = info.Name;
@@ -531,27 +531,27 @@ public class SettlementPanel : PanelLogic
                     expText.text = UtilTools.StringBuilder((int)(expSlider.value * info.MaxExp), "/", info.MaxExp);
                 }).OnComplete(() => {
 
-                        LevelInfo info2 = TemplateManager.GetTemplateData<LevelInfoData>().GetTemplate(++level);
+                        LevelInfo nextInfo = TemplateManager.GetTemplateData<LevelInfoData>().GetTemplate(++level);
 
 
-                        _name.text = info2.Name;
+                        _name.text = nextInfo.Name;
 
-                        if (level == 5)
+                        if (level == (int)Level.highClass)
                         {
                             expText.text = "MAX";
                         }
                         else
                         {
-                            float dur1 = (Player.instance.Exp + addexp - info.MaxExp) / speed;
-                            if (dur1 == 0)
-                                dur1 = 0.1f;
+                            float nextDur = (Player.instance.Exp + addexp - info.MaxExp) / speed;
+                            if (nextDur == 0)
+                                nextDur = 0.1f;
                             expSlider.value = 0;
-                            expSlider.DOValue((float)(Player.instance.Exp + addexp - info.MaxExp) / (float)info2.MaxExp, dur1).OnUpdate(() =>
+                            expSlider.DOValue((float)(Player.instance.Exp + addexp - info.MaxExp) / (float)nextInfo.MaxExp, nextDur).OnUpdate(() =>
                             {
-                                expText.text = UtilTools.StringBuilder((int)(expSlider.value * info2.MaxExp), "/", info2.MaxExp);
+                                expText.text = UtilTools.StringBuilder((int)(expSlider.value * nextInfo.MaxExp), "/", nextInfo.MaxExp);
                             }).OnComplete(() =>
                             {
-                                expText.text = UtilTools.StringBuilder(Player.instance.Exp + addexp - info.MaxExp, "/", info2.MaxExp);
+                                expText.text = UtilTools.StringBuilder(Player.instance.Exp + addexp - info.MaxExp, "/", nextInfo.MaxExp);
                             });
                         }
                     });
@@ -563,7 +563,7 @@ public class SettlementPanel : PanelLogic
 
     private void OnApplicationPause(bool state)
     {
-        if (isReview || bshare)
+        if (isReviving || bshare)
         {
             return;
         }

@@ -22,7 +22,7 @@ public static class TryAgainForm
         {
             Grid grid = full[Random.Range(0, full.Count)];
             full.Remove(grid);
-            Effect.Create2(grid.blockType, grid.transform.position);
+            Effect.CreateBurst(grid.blockType, grid.transform.position);
             grid.SetSprite(Block.BlockType.none);
         }
         Plan.CheckOver();
