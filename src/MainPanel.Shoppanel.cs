@@ -89,11 +89,11 @@ public partial class MainPanel : PanelLogic
                 levelRedPoints[item.Key] = item.Value.gameObject.FindChild("RedPoint");
             }
         }
-        using (var gj = levelTypeBtns.GetEnumerator())
+        using (var enumerator = levelTypeBtns.GetEnumerator())
         {
-            while (gj.MoveNext())
+            while (enumerator.MoveNext())
             {
-                var data = gj.Current;
+                var data = enumerator.Current;
                 if (data.Value != null)
                 {
                     BindButton(data.Value, () =>
@@ -108,7 +108,7 @@ public partial class MainPanel : PanelLogic
         watchAdCreatBtn = shoppanel.FindChild<UnityEngine.UI.Button>("WatchAdCreatBtn");
         coinGotoBtn = shoppanel.FindChild<UnityEngine.UI.Button>("CoinGotoBtn");
         selectedImage = shoppanel.FindChild("SelectedImage");
-        exp = shoppanel.FindChild<Slider>("Slider");
+        collectSlider = shoppanel.FindChild<Slider>("Slider");
         percent = shoppanel.FindChild<Text>("LevelProgress");
         s_selectedGender = Gender.FEMALE;
         s_maleBtn = shoppanel.FindChild<UnityEngine.UI.Button>("Malebtn");
@@ -289,12 +289,12 @@ public partial class MainPanel : PanelLogic
     /// <summary>
     /// 加载的进度条
     /// </summary>
-    private Slider exp;
+    private Slider collectSlider;
 
     /// <summary>
     /// 进度条的值
     /// </summary>
-    private float expSlider;
+    private float collectRate;
 
     /// <summary>
     /// 进度条的进度
@@ -604,7 +604,7 @@ public partial class MainPanel : PanelLogic
         btn.transform.eulerAngles = Vector3.zero;
     }
 
-    private int s_clothIndex;
+    private int s_suitIndex;
     private List<ClothInfo> s_underSelectedClothes;
 
     private void ShowSelectedClothes(int level, bool last = false)
@@ -714,13 +714,13 @@ public partial class MainPanel : PanelLogic
             return;
         }
         costItemsRoot.SetActive(false);
-        if (s_clothIndex == 0)
+        if (s_suitIndex == 0)
         {
             ShowSelectedClothes(s_lastLevel - 1, true);
         }
         else
         {
-            SetSelectedCloth(s_clothIndex - 1);
+            SetSelectedCloth(s_suitIndex - 1);
         }
     }
 
@@ -731,20 +731,20 @@ public partial class MainPanel : PanelLogic
             return;
         }
         costItemsRoot.SetActive(false);
-        if (s_clothIndex == selectedSuits.Count - 1)
+        if (s_suitIndex == selectedSuits.Count - 1)
         {
             ShowSelectedClothes(s_lastLevel + 1);
         }
         else
         {
-            SetSelectedCloth(s_clothIndex + 1);
+            SetSelectedCloth(s_suitIndex + 1);
         }
     }
     #endregion
 
-    private void SetSelectedCloth(int _index)
+    private void SetSelectedCloth(int suitIndex)
     {
-        s_clothIndex = _index;
+        s_suitIndex = suitIndex;
         selectedImage.transform.SetParent(this.transform);
         selectedImage.SetActive(false);
         activeClothRedPoint.Clear();
@@ -753,12 +753,12 @@ public partial class MainPanel : PanelLogic
             UnityEngine.Object.Destroy(con);
         }
         s_clothes.Clear();
-        s_underSelectedClothes = GetSelected(_index);
+        s_underSelectedClothes = GetSelected(suitIndex);
         SetAllCloth();
         GameObject firstObj = null;
         if (s_underSelectedClothes != null)
         {
-            if (s_clothIndex == 0 && s_lastLevel == 1)
+            if (s_suitIndex == 0 && s_lastLevel == 1)
             {
                 lBtn.gameObject.SetActive(false);
             }
@@ -766,7 +766,7 @@ public partial class MainPanel : PanelLogic
             {
                 lBtn.gameObject.SetActive(true);
             }
-            if (s_clothIndex == selectedSuits.Count - 1 && s_lastLevel == 5)
+            if (s_suitIndex == selectedSuits.Count - 1 && s_lastLevel == 5)
             {
                 rBtn.gameObject.SetActive(false);
             }
@@ -855,9 +855,9 @@ public partial class MainPanel : PanelLogic
 
 
 
-    private void SelectCloth(ClothInfo info, GameObject clothRoot, bool playerSound = true)
+    private void SelectCloth(ClothInfo info, GameObject clothRoot, bool playSound = true)
     {
-        if (playerSound)
+        if (playSound)
         {
             SoundManager.Play(SoundManager.SoundType.rotate);
         }
@@ -1114,16 +1114,16 @@ public partial class MainPanel : PanelLogic
         }, UIBase.ButtonAniType.none);
     }
 
-    protected void SetSlider(int selectedClothType)
+    protected void SetSlider(int level)
     {
-        var data = GetSelectedByLevel(selectedClothType);
+        var data = GetSelectedByLevel(level);
 
-        expSlider = 0;
+        collectRate = 0;
         if (data == null || data.Count == 0)
         {
-            exp.DOValue(0, 0.5F, false).OnUpdate(() =>
+            collectSlider.DOValue(0, 0.5F, false).OnUpdate(() =>
             {
-                percent.text = (int)(exp.value * 100) + "%";
+                percent.text = (int)(collectSlider.value * 100) + "%";
             });
             return;
         }
@@ -1136,22 +1136,22 @@ public partial class MainPanel : PanelLogic
             }
         }
 
-        expSlider = ownCount / (float)data.Count;
-        exp.DOValue(expSlider, 0.5F, false).OnUpdate(() =>
+        collectRate = ownCount / (float)data.Count;
+        collectSlider.DOValue(collectRate, 0.5F, false).OnUpdate(() =>
         {
-            percent.text = (int)(exp.value * 100) + "%";
+            percent.text = (int)(collectSlider.value * 100) + "%";
         });
     }
 
     private bool CheckAllClothRedPoint(Dictionary<int, List<ClothInfo>> allData, ref Dictionary<int, bool> _redpointState)
     {
         bool redPoint = false;
-        using (var gj = allData.GetEnumerator())
+        using (var enumerator = allData.GetEnumerator())
         {
-            while (gj.MoveNext())
+            while (enumerator.MoveNext())
             {
                 bool levelPoint = false;
-                var clothInfos = gj.Current.Value;
+                var clothInfos = enumerator.Current.Value;
                 foreach (var item in clothInfos)
                 {
                     bool canDo = true;
@@ -1202,9 +1202,9 @@ public partial class MainPanel : PanelLogic
                     levelPoint |= canDo;
                 }
 
-                _redpointState[gj.Current.Key] = levelPoint;
-                levelRedPoints[gj.Current.Key].gameObject.SetActive(levelPoint);
-                redPoint |= _redpointState[gj.Current.Key];
+                _redpointState[enumerator.Current.Key] = levelPoint;
+                levelRedPoints[enumerator.Current.Key].gameObject.SetActive(levelPoint);
+                redPoint |= _redpointState[enumerator.Current.Key];
             }
         }
         refeshLRBtnState();
@@ -1234,7 +1234,7 @@ public partial class MainPanel : PanelLogic
 
     private void CheckBox()
     {
-        if (expSlider != 1)
+        if (collectRate != 1)
         {
             DialogPanel.ShowDialog("NoticeDialog", "提示", "搜集度达到100%才可以领取哦！");
         }

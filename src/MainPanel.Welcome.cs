@@ -27,21 +27,21 @@ public partial class MainPanel : PanelLogic
     }
 
 
-    private void SetExp(Text _expText, Text __name, Slider __expSlider)
+    private void SetExp(Text expText, Text levelName, Slider levelSlider)
     {
         int level = Player.instance.MaxLevel;
         var info = TemplateManager.GetTemplateData<LevelInfoData>().GetTemplate(level);
         if (level == (int)Level.highClass)
         {
-            _expText.text = "MAX";
-            __name.text = info.Name;
-            __expSlider.value = 1;
+            expText.text = "MAX";
+            levelName.text = info.Name;
+            levelSlider.value = 1;
         }
         else
         {
-            __name.text = info.Name;
-            __expSlider.value = Player.instance.Exp / (float)info.MaxExp;
-            _expText.text = UtilTools.StringBuilder(Player.instance.Exp, "/", info.MaxExp);
+            levelName.text = info.Name;
+            levelSlider.value = Player.instance.Exp / (float)info.MaxExp;
+            expText.text = UtilTools.StringBuilder(Player.instance.Exp, "/", info.MaxExp);
         }
     }
 
@@ -250,8 +250,7 @@ public partial class MainPanel : PanelLogic
         GameObject.Find("ShotImg").GetComponent<Image>().sprite = Sprite.Create(CaptureCamera(), new Rect(0, 0, Screen.width, Screen.height), Vector2.zero);//截屏方法
         yield return 1;
         shareImage.SetActive(true);
-        Image Icon2 = GameObject.Find("ShotImg2").GetComponent<Image>();
-        Icon2.sprite = Sprite.Create(CaptureCamera(), new Rect(0, 0, Screen.width, Screen.height), Vector2.zero);//截屏方法
+        GameObject.Find("ShotImg2").GetComponent<Image>().sprite = Sprite.Create(CaptureCamera(), new Rect(0, 0, Screen.width, Screen.height), Vector2.zero);//截屏方法
         yield return 1;
         UIManager.CreatePanel<PhotographPanel>();
         this.HideSelf();
@@ -793,7 +792,7 @@ public partial class MainPanel : PanelLogic
 
     private void StartCheckTip()
     {
-        if (Player.instance.MaxLevel > 1)
+        if (Player.instance.MaxLevel > (int)Level.primary)
         {
             TimerManager.Destroy("CheckTip");
             return;

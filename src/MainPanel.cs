@@ -71,7 +71,7 @@ public partial class MainPanel : PanelLogic
 
     private Transform selectedClothImage;
 
-    private int time;
+    private int markingClickCount;
 
     private ClothType maleLast;
     private ClothType femaleLast;
@@ -126,11 +126,11 @@ public partial class MainPanel : PanelLogic
         });
         BindButton("MarkingBtn1", () =>
         {
-            if (time < 2)
+            if (markingClickCount < 2)
             {
-                time++;
+                markingClickCount++;
             }
-            if (time == 2)
+            if (markingClickCount == 2)
             {
                 if (Global.HasRemoveAd == false)
                 {
@@ -144,7 +144,7 @@ public partial class MainPanel : PanelLogic
                     }
                 }
 
-                time = 0;
+                markingClickCount = 0;
             }
             Ads.Event("score", string.Empty, string.Empty);
             UIManager.CreatePanel<MarkingPanel>();
@@ -366,11 +366,11 @@ public partial class MainPanel : PanelLogic
 
     private void BindMaleBtns()
     {
-        using (var gj = maleClothBtn.GetEnumerator())
+        using (var enumerator = maleClothBtn.GetEnumerator())
         {
-            while (gj.MoveNext())
+            while (enumerator.MoveNext())
             {
-                var btn = gj.Current;
+                var btn = enumerator.Current;
                 BindButton(btn.Value, () =>
                 {
                     SelectClothType(btn.Key, Gender.MALE);
@@ -381,11 +381,11 @@ public partial class MainPanel : PanelLogic
 
     private void BindFemaleBtns()
     {
-        using (var gj = femaleClothBtn.GetEnumerator())
+        using (var enumerator = femaleClothBtn.GetEnumerator())
         {
-            while (gj.MoveNext())
+            while (enumerator.MoveNext())
             {
-                var btn = gj.Current;
+                var btn = enumerator.Current;
                 BindButton(btn.Value, () =>
                 {
                     SelectClothType(btn.Key, Gender.FEMALE);
@@ -508,8 +508,8 @@ public partial class MainPanel : PanelLogic
                     selectedCloth.GetComponent<RectTransform>().anchoredPosition = new Vector2(500, 0);
                     TimerManager.ClearTimerWithPrefix("WaitAni");
                     int index = 0;
-                    int clothIndex = 0;
-                    Player.instance.activePet.wearing.TryGetValue((int)type, out clothIndex);
+                    int wornClothId = 0;
+                    Player.instance.activePet.wearing.TryGetValue((int)type, out wornClothId);
                     foreach (var data in datas)
                     {
                         index++;
@@ -520,7 +520,7 @@ public partial class MainPanel : PanelLogic
                         Transform image = con.FindChild<Transform>("Image");
                         image.eulerAngles = new Vector3(0, 90, 0);
                         selectedObj.Add(data, con);
-                        if (clothIndex == data)
+                        if (wornClothId == data)
                         {
                             selectedClothImage.AttachTo(con.transform);
                             selectedClothImage.SetAsFirstSibling();
@@ -574,8 +574,8 @@ public partial class MainPanel : PanelLogic
         {
             btn.gameObject.FindChild("UnSelected").SetActive(false);
             btn.gameObject.FindChild("Selected").SetActive(true);
-            var rectImage = btn.gameObject.FindChild<Animator>("Image");
-            rectImage.enabled = true;
+            var imageAnimator = btn.gameObject.FindChild<Animator>("Image");
+            imageAnimator.enabled = true;
             btn.transform.DORotate(new Vector3(0, 0, 0), 0.1F);
             btnTween = false;
         });
