@@ -259,7 +259,6 @@ public class MaterialShopPanel : PanelLogic
         }
         else
         {
-            Dictionary<string, string> doc = new Dictionary<string, string>();
             switch (index)
             {
                 case 0:

@@ -33,19 +33,19 @@ public class StuffHelper
     /// </summary>
     public static void InitStuffs()
     {
-        StuffInfo[] i = TemplateManager.GetTemplateData<StuffInfoData>().data;
+        StuffInfo[] infos = TemplateManager.GetTemplateData<StuffInfoData>().data;
 
-        for (int m = 0; m < i.Length; m++)
+        for (int m = 0; m < infos.Length; m++)
         {
-            if (!StuffInfos.ContainsKey(int.Parse(i[m].Level)))
+            if (!StuffInfos.ContainsKey(int.Parse(infos[m].Level)))
             {
-                StuffInfos[int.Parse(i[m].Level)] = new List<StuffInfo>();
+                StuffInfos[int.Parse(infos[m].Level)] = new List<StuffInfo>();
             }
-            StuffInfos[int.Parse(i[m].Level)].Add(i[m]);
+            StuffInfos[int.Parse(infos[m].Level)].Add(infos[m]);
 
-            if (!rate.ContainsKey(i[m].ID))
+            if (!rate.ContainsKey(infos[m].ID))
             {
-                rate.Add(i[m].ID, float.Parse(i[m].Rate));
+                rate.Add(infos[m].ID, float.Parse(infos[m].Rate));
             }
         }
 
@@ -162,9 +162,9 @@ public class StuffHelper
     /// 根据权重所有的百分比取一个值 选择获得的素材Index
     /// </summary>
     /// <returns></returns>
-    private static int GetIndexbyWeight(int _index)
+    private static int GetIndexbyWeight(int pick)
     {
-        if (_index != 1)
+        if (pick != 1)
         {
             if (necessaryMa.Count > 0)
             {
@@ -208,36 +208,35 @@ public class StuffHelper
         }
         if (nums.Count > 0)
         {
-            int n = Random.Range(0, nums.Count);
-            return nums[n];
+            return nums[Random.Range(0, nums.Count)];
         }
         else
         {
             // Cumulative shares of the total: weights 0.2, 0.8, 0.8, 0.5, 0.5, 0.2, 0.2 sum to
             // 3.2, so slot 0 gets up to 0.0625 and slot 1 up to 0.3125.
-            float[] threeMa = new float[7];
-            for (int i = 0; i < threeMa.Length; i++)
+            float[] cumulativeShares = new float[7];
+            for (int i = 0; i < cumulativeShares.Length; i++)
             {
                 for (int j = 0; j <= i; j++)
                 {
                     {
-                        threeMa[i] += weight[j] / total;
+                        cumulativeShares[i] += weight[j] / total;
                     }
                 }
             }
             float a = Random.value;
-            for (int i = 0; i < threeMa.Length; i++)
+            for (int i = 0; i < cumulativeShares.Length; i++)
             {
                 if (i == 0)
                 {
-                    if (a > 0 && a <= threeMa[i])
+                    if (a > 0 && a <= cumulativeShares[i])
                     {
                         return i;
                     }
                 }
                 else
                 {
-                    if (a > threeMa[i - 1] && a <= threeMa[i])
+                    if (a > cumulativeShares[i - 1] && a <= cumulativeShares[i])
                     {
                         return i;
                     }
@@ -270,8 +269,7 @@ public class StuffHelper
     {
         // Appends to ID without clearing it, so repeated calls build up entries.
         clothID = data.ID;
-        string ss = data.NeedItems;
-        string[] s = ss.Split(';');
+        string[] s = data.NeedItems.Split(';');
         for (int j = 0; j < s.Length; j++)
         {
             int num = 0, lastNum = 0;
@@ -290,17 +288,16 @@ public class StuffHelper
     /// <summary>
     /// 计算服装所需素材与自己所拥有的素材数量差值
     /// </summary>
-    /// <param name="ID"></param>
+    /// <param name="stuffId"></param>
     /// <returns></returns>
-    public static int CheckNum(string ID)
+    public static int CheckNum(string stuffId)
     {
-        string ss = TemplateManager.GetTemplateData<ClothInfoData>().GetTemplate(clothID).NeedItems;
-        string[] s = ss.Split(';');
+        string[] s = TemplateManager.GetTemplateData<ClothInfoData>().GetTemplate(clothID).NeedItems.Split(';');
         for (int j = 0; j < s.Length; j++)
         {
             int lastNum = 0;
             string d = s[j].Split(':')[0];
-            if (ID == d)
+            if (stuffId == d)
             {
                 int num = int.Parse(s[j].Split(':')[1]);
                 Player.instance.items.TryGetValue(d, out lastNum);
@@ -380,8 +377,8 @@ public class StuffHelper
         return "10" + n.ToString();
     }
 
-    public static float GetStuffRate(string ID)
+    public static float GetStuffRate(string stuffId)
     {
-        return float.Parse(TemplateManager.GetTemplateData<StuffInfoData>().GetTemplate(ID).Rate);
+        return float.Parse(TemplateManager.GetTemplateData<StuffInfoData>().GetTemplate(stuffId).Rate);
     }
 }
