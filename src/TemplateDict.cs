@@ -100,9 +100,9 @@ public class TemplateDict<K, T> : TemplateData
         {
             yield break;
         }
-        foreach (var data in InstanceDic.data)
+        foreach (var row in InstanceDic.data)
         {
-            yield return data;
+            yield return row;
         }
     }
 
@@ -127,14 +127,14 @@ public class TemplateDict<K, T> : TemplateData
         {
             iRow++;
             // Every row must implement ITemplate<K>, or the cast gives null and GetKey throws.
-            K kStrRow = (t as ITemplate<K>).GetKey();
-            if (InstanceDic.dataMap.ContainsKey(kStrRow))
+            K key = (t as ITemplate<K>).GetKey();
+            if (InstanceDic.dataMap.ContainsKey(key))
             {
                 UnityEngine.Debug.LogWarning(string.Format("Dumplicated key {0} at {1} template, row {2}，<color=#FF00000>请相关策划注意！！！</color>",
-                                 kStrRow, typeof(T).Name, iRow));
+                                 key, typeof(T).Name, iRow));
                 continue;
             }
-            InstanceDic.dataMap.Add(kStrRow, t);
+            InstanceDic.dataMap.Add(key, t);
             OnRowFinished(t);
         }
         OnFinished();

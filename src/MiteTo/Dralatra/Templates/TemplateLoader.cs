@@ -49,8 +49,7 @@ namespace MiteTo.Dralatra.Templates
                     try
                     {
                         var tempData = (TemplateData)args[0];
-                        var name = tempData.name;
-                        CacheObjects.PushForeverCache(name, tempData);
+                        CacheObjects.PushForeverCache(tempData.name, tempData);
                         var type = tempData.GetType();
                         // The first table of a given type is registered. Later ones of the same
                         // type are cached only.
@@ -77,19 +76,19 @@ namespace MiteTo.Dralatra.Templates
             }
         }
 
-        private void OnStringFileLoaded(int iTotal, bool[] args)
+        private void OnStringFileLoaded(int index, bool[] loadStatus)
         {
             int iLoaded = 0;
 
-            for (int i = 0; i < args.Length; ++i)
+            for (int i = 0; i < loadStatus.Length; ++i)
             {
-                if (args[i])
+                if (loadStatus[i])
                 {
                     iLoaded++;
                 }
             }
 
-            if (iLoaded == args.Length && completeCallback != null)
+            if (iLoaded == loadStatus.Length && completeCallback != null)
             {
                 completeCallback();
             }
