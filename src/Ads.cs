@@ -62,25 +62,25 @@ public class Ads : MonoBehaviour
 	/// </summary>
 	/// <param name="OnShowRewardSuccessEvent">On show reward success event.</param>
 	public void ShowReward(System.Action OnShowRewardSuccessEvent=null){
-		TJAds.Param p1 = new TJAds.Param ();
+		TJAds.Param param = new TJAds.Param ();
 		// The callback runs only on the reward event. Closing, no ad or no reward grants nothing.
-		p1.cbi.Add(TJ.DevKit.EventType.发放奖励,()=>{
+		param.cbi.Add(TJ.DevKit.EventType.发放奖励,()=>{
 			if(OnShowRewardSuccessEvent!=null)
 				OnShowRewardSuccessEvent();
 		});
 
-		p1.cbi.Add(TJ.DevKit.EventType.关闭,()=>{
+		param.cbi.Add(TJ.DevKit.EventType.关闭,()=>{
 		});
 
-		p1.cbi.Add(TJ.DevKit.EventType.没有广告,()=>{
+		param.cbi.Add(TJ.DevKit.EventType.没有广告,()=>{
 			TJApp.ShowToast("暂无广告");
 		});
 
-		p1.cbi.Add (TJ.DevKit.EventType.不发奖励, () => {
+		param.cbi.Add (TJ.DevKit.EventType.不发奖励, () => {
 
 		});
 
-		TJAds.ShowReward(p1);
+		TJAds.ShowReward(param);
 		Debug.Log("调用ShowReward方法");
 	}
 
@@ -90,17 +90,17 @@ public class Ads : MonoBehaviour
 	/// 日志
 	/// </summary>
 	/// <param name="id">事件id.</param>
-	/// <param name="dic">附加数据的键.</param>
+	/// <param name="key">附加数据的键.</param>
 	/// <param name="value">附加数据的值.</param>
 
-	public static void Event(string id, string dic = "", string value = "")
+	public static void Event(string id, string key = "", string value = "")
 	{
 		//日志（必填参数：日志名，出现的页面）
 		TJGsa.Param userAction = new TJGsa.Param();
 		userAction.id = id;
 		// An empty key sends the event with no extra data.
-		if (dic != string.Empty) {
-			userAction.dic [dic] = value;
+		if (key != string.Empty) {
+			userAction.dic [key] = value;
 		}
 		TJGsa.Event(userAction);
 	}

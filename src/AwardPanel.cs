@@ -20,13 +20,13 @@ public class AwardPanel : PanelLogic
     private Animator anim;
 
     //是否有终极道具
-    private int isSuperStuff;
+    private int superStuffIndex;
     private UGUISprite cloth;
     public AwardPanel() : base("AwardPanel") { }
 
     protected override void OnInit()
     {
-        isSuperStuff = -1;
+        superStuffIndex = -1;
         Item = this.gameObject.FindChild("Item");
         GiftBG = this.gameObject.FindChild("GiftBG");
         GiftPanel = this.gameObject.FindChild("GiftPanel");
@@ -81,7 +81,7 @@ public class AwardPanel : PanelLogic
                     Count.Add(int.Parse(info[1]));
                     if (ID[n] == "100")
                     {
-                        isSuperStuff = n;
+                        superStuffIndex = n;
                     }
                     if (ID[n] == "coin")
                     {
@@ -147,19 +147,19 @@ public class AwardPanel : PanelLogic
                 GiftRoot.GetComponent<GridLayoutGroup>().spacing = new Vector2(50, 20);
             }
             gift.SetActive(true);
-            string str = string.Empty;
+            string iconName = string.Empty;
             
             if (ID[i] == "coin")
             {
-                str = "coin";
+                iconName = "coin";
             }
             else
             {
-                str = TemplateManager.GetTemplateData<StuffInfoData>().GetTemplate(ID[i]).IconPath.Split('.')[0];
+                iconName = TemplateManager.GetTemplateData<StuffInfoData>().GetTemplate(ID[i]).IconPath.Split('.')[0];
             }
-            gift.FindChild("Gift").GetComponent<Image>().sprite = Resources.Load<Sprite>("Image/Stuff/" + str);
+            gift.FindChild("Gift").GetComponent<Image>().sprite = Resources.Load<Sprite>("Image/Stuff/" + iconName);
             gift.GetComponentInChildren<Text>().text = string.Empty + Count[i];
-            if (isSuperStuff == i)
+            if (superStuffIndex == i)
             {
                 gift.FindChild("Gift").transform.localScale = new Vector3(0.9f, 1f, 1f);
             }

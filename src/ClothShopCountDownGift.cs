@@ -75,9 +75,9 @@ public class ClothShopCountDownGift : MonoBehaviour
         {
             GetComponent<Button>().enabled = false;
             CanShakeAmin = false;
-            System.TimeSpan ts1 = CountDownTime - System.DateTime.Now;
+            System.TimeSpan remaining = CountDownTime - System.DateTime.Now;
             // Minutes and zero-padded seconds: 125 s left shows "2:05".
-            CountDownText.text = ((int)(ts1.TotalSeconds / 60)).ToString() + ":" + ((int)(ts1.TotalSeconds % 60)).ToString("00");
+            CountDownText.text = ((int)(remaining.TotalSeconds / 60)).ToString() + ":" + ((int)(remaining.TotalSeconds % 60)).ToString("00");
         }
     }
 

@@ -50,8 +50,8 @@ public class CountDownGift : MonoBehaviour
         {
             GetComponent<Button>().enabled = false;
             CanShakeAmin = false;
-            System.TimeSpan ts1 = CountDownTime - System.DateTime.Now;
-            CountDownText.text = ((int)(ts1.TotalSeconds / 60)).ToString() + ":" + ((int)(ts1.TotalSeconds % 60)).ToString("00");
+            System.TimeSpan remaining = CountDownTime - System.DateTime.Now;
+            CountDownText.text = ((int)(remaining.TotalSeconds / 60)).ToString() + ":" + ((int)(remaining.TotalSeconds % 60)).ToString("00");
         }
     }
 

@@ -45,9 +45,9 @@ public class NewCommerPanel : PanelLogic
                     UIManager.CreatePanel<AwardPanel>(showParams: new object[] { "coin:1000", "101:5", "102:5", "103:5", "104:5", "105:5", "106:5" });
                     Player.instance.NewCommerGift = 1;
                     HideSelf();
-                    MainPanel mainScript = UIManager.GetPanelScript<MainPanel>();
-                    if (mainScript != null)
-                        mainScript.HidenewCommerBtn();
+                    MainPanel mainPanel = UIManager.GetPanelScript<MainPanel>();
+                    if (mainPanel != null)
+                        mainPanel.HidenewCommerBtn();
                     Player.instance.StartGuide(4);
 
                 });
@@ -63,9 +63,9 @@ public class NewCommerPanel : PanelLogic
                 UIManager.CreatePanel<AwardPanel>(showParams: new object[] { "coin:1000", "101:5", "102:5", "103:5", "104:5", "105:5", "106:5" });
                 Player.instance.NewCommerGift = 1;
                 HideSelf();
-                MainPanel mainScript1 = UIManager.GetPanelScript<MainPanel>();
-                if (mainScript1 != null)
-                    mainScript1.HidenewCommerBtn();
+                MainPanel mainPanel = UIManager.GetPanelScript<MainPanel>();
+                if (mainPanel != null)
+                    mainPanel.HidenewCommerBtn();
                 Player.instance.StartGuide(4);
                 break;
         }

@@ -39,18 +39,18 @@ public class RedeemCodePanel : PanelLogic
     }
     void Redeem()
     {
-        string fuck = this.input.text;
-        if (string.IsNullOrEmpty(fuck))
+        string code = this.input.text;
+        if (string.IsNullOrEmpty(code))
         {
             Log("请输入兑换码");
             return;
         }
-        if (fuck.Length == 9 || fuck.Length == 10)
+        if (code.Length == 9 || code.Length == 10)
         {
-            if (fuck.StartsWith("NKDYX"))
+            if (code.StartsWith("NKDYX"))
             {
-                fuck = fuck.Replace("NKDYX", string.Empty);
-                int num = UtilTools.IntParse(fuck);
+                code = code.Replace("NKDYX", string.Empty);
+                int num = UtilTools.IntParse(code);
                 if (num <= 0 || num > 10000)
                 {
                     Log("兑换码错误");
@@ -85,10 +85,10 @@ public class RedeemCodePanel : PanelLogic
                     }
                 }
             }
-            else if (fuck.StartsWith("ANKDYX"))
+            else if (code.StartsWith("ANKDYX"))
             {
-                fuck = fuck.Replace("ANKDYX", string.Empty);
-                int num = UtilTools.IntParse(fuck);
+                code = code.Replace("ANKDYX", string.Empty);
+                int num = UtilTools.IntParse(code);
                 if (num <= 0 || num > 5000)
                 {
                     Log("兑换码错误");
@@ -109,10 +109,10 @@ public class RedeemCodePanel : PanelLogic
                     }
                 }
             }
-            else if (fuck.StartsWith("ButtonGA"))
+            else if (code.StartsWith("ButtonGA"))
             {
-                fuck = fuck.Replace("ButtonGA", string.Empty);
-                int num = UtilTools.IntParse(fuck);
+                code = code.Replace("ButtonGA", string.Empty);
+                int num = UtilTools.IntParse(code);
                 if (num <= 0 || num > 5000)
                 {
                     Log("兑换码错误");
@@ -133,10 +133,10 @@ public class RedeemCodePanel : PanelLogic
                     }
                 }
             }
-            else if (fuck.StartsWith("ButtonGB"))
+            else if (code.StartsWith("ButtonGB"))
             {
-                fuck = fuck.Replace("ButtonGB", string.Empty);
-                int num = UtilTools.IntParse(fuck);
+                code = code.Replace("ButtonGB", string.Empty);
+                int num = UtilTools.IntParse(code);
                 if (num <= 0 || num > 5000)
                 {
                     Log("兑换码错误");
@@ -157,10 +157,10 @@ public class RedeemCodePanel : PanelLogic
                     }
                 }
             }
-            else if (fuck.StartsWith("BBCion"))
+            else if (code.StartsWith("BBCion"))
             {
-                fuck = fuck.Replace("BBCion", string.Empty);
-                int num = UtilTools.IntParse(fuck);
+                code = code.Replace("BBCion", string.Empty);
+                int num = UtilTools.IntParse(code);
                 if (num <= 0 || num > 5000)
                 {
                     Log("兑换码错误");

@@ -72,11 +72,11 @@ public class SignInPanel : PanelLogic
         {
             signRoot[i] = gameObject.FindChild((i + 1).ToString());
             var item = signRoot[i];
-            var day = CheckDayState(i);
-            item.FindChild("HasGet").SetActive(day == DayState.signed);
-            item.FindChild("ShouldSignImage").SetActive(day == DayState.canSign);
+            var state = CheckDayState(i);
+            item.FindChild("HasGet").SetActive(state == DayState.signed);
+            item.FindChild("ShouldSignImage").SetActive(state == DayState.canSign);
             item.FindChild("Get").SetActive(false);
-            if (day == DayState.canSign)
+            if (state == DayState.canSign)
             {
                 // Only the today slot is canSign, so activeRoot stays null once today is signed;
                 // the free button is hidden in that case.
@@ -115,7 +115,7 @@ public class SignInPanel : PanelLogic
                              d = days % 7;
                          }
 
-                         SignInfo data = TemplateManager.GetTemplateData<SignInfoData>().GetTemplate(d); ;
+                         SignInfo data = TemplateManager.GetTemplateData<SignInfoData>().GetTemplate(d);
                          // Coins are doubled here; the template itself holds the single reward.
                          UIManager.CreatePanel<AwardPanel>(true, "coin:" + (2 * data.Coin).ToString());
                          root.FindChild("HasGet").SetActive(true);
@@ -146,7 +146,7 @@ public class SignInPanel : PanelLogic
                     {
                         d = days % 7;
                     }
-                    SignInfo data = TemplateManager.GetTemplateData<SignInfoData>().GetTemplate(d); ;
+                    SignInfo data = TemplateManager.GetTemplateData<SignInfoData>().GetTemplate(d);
                     UIManager.CreatePanel<AwardPanel>(true, "coin:" + 2 * data.Coin);
                     root.FindChild("HasGet").SetActive(true);
                     root.FindChild("ShouldSignImage").SetActive(false);
@@ -174,7 +174,7 @@ public class SignInPanel : PanelLogic
             {
                 d = days % 7;
             }
-            SignInfo data = TemplateManager.GetTemplateData<SignInfoData>().GetTemplate(d); ;
+            SignInfo data = TemplateManager.GetTemplateData<SignInfoData>().GetTemplate(d);
 
             UIManager.CreatePanel<AwardPanel>(true, "coin:" + data.Coin);
 
@@ -240,7 +240,7 @@ public class SignInPanel : PanelLogic
         }
         else
         {
-            return d += 1;
+            return d + 1;
         }
 
     }

@@ -24,18 +24,18 @@ public class WatchAdForRewardPanel : MonoBehaviour {
             case RuntimePlatform.IPhonePlayer:
                 break;
             case RuntimePlatform.Android:
-                TJAds.Param mparam = new TJAds.Param();
-                mparam.cbi.Add(TJ.DevKit.EventType.发放奖励, new System.Action(delegate 
+                TJAds.Param param = new TJAds.Param();
+                param.cbi.Add(TJ.DevKit.EventType.发放奖励, delegate 
                 {
                     UIManager.CreatePanel<AwardPanel>(true, "coin:50");
                     WatchAdPanel.SetActive(false);
-                }));
-                mparam.cbi.Add(TJ.DevKit.EventType.没有广告, new System.Action(delegate 
+                });
+                param.cbi.Add(TJ.DevKit.EventType.没有广告, delegate 
                 {
                    TJApp.ShowToast("暂无广告，请稍后尝试");
-                }));
-                mparam.extraAd = true;
-                TJAds.ShowReward(mparam);
+                });
+                param.extraAd = true;
+                TJAds.ShowReward(param);
                 break;
             default:
                 UIManager.CreatePanel<AwardPanel>(true, "coin:50");
