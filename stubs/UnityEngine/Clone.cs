@@ -11,7 +11,7 @@ namespace UnityEngine
     {
         static readonly object Skip = new object();
         const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-        static readonly Assembly Engine_ = typeof(Object).Assembly;
+        static readonly Assembly EngineAssembly = typeof(Object).Assembly;
 
         internal static Object Clone(Object original)
         {
@@ -74,7 +74,7 @@ namespace UnityEngine
 
         static void CopyFields(Type t, object src, object dst, Func<Object, Object> remap, int depth)
         {
-            bool engine = t.Assembly == Engine_;
+            bool engine = t.Assembly == EngineAssembly;
             foreach (FieldInfo f in t.GetFields(Fields))
             {
                 if (f.IsDefined(typeof(NonSerializedAttribute)) || f.IsDefined(typeof(CompilerGeneratedAttribute)) && !engine) continue;
@@ -91,7 +91,7 @@ namespace UnityEngine
             if (v is Object) return remap((Object)v);
             if (v is Delegate) return Skip;
             Type t = v.GetType();
-            if (t.IsPrimitive || t.IsEnum || v is string || t.Assembly == Engine_ && t.IsValueType) return v;
+            if (t.IsPrimitive || t.IsEnum || v is string || t.Assembly == EngineAssembly && t.IsValueType) return v;
             if (depth > 8) return v;
             if (t.IsValueType) return CopyStruct(v, t, remap, depth, true);
             if (t.IsArray)
@@ -106,7 +106,7 @@ namespace UnityEngine
                 foreach (object e in (IList)v) { object c = EngineCopy(e, remap, depth + 1); if (c != Skip) l.Add(c); }
                 return l;
             }
-            if (t.Assembly == Engine_)
+            if (t.Assembly == EngineAssembly)
             {
                 object n = New(t);
                 for (Type x = t; x != null && x != typeof(object); x = x.BaseType) CopyFields(x, v, n, remap, depth + 1);
@@ -139,7 +139,7 @@ namespace UnityEngine
         internal static bool Serializable(Type t)
         {
             if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)) return true;
-            if (t.Assembly == Engine_) return !typeof(Delegate).IsAssignableFrom(t) && !t.IsInterface;
+            if (t.Assembly == EngineAssembly) return !typeof(Delegate).IsAssignableFrom(t) && !t.IsInterface;
             if (t.IsArray) return t.GetArrayRank() == 1 && !t.GetElementType().IsArray && !IsList(t.GetElementType()) && Serializable(t.GetElementType());
             if (IsList(t)) { Type e = t.GetGenericArguments()[0]; return !e.IsArray && !IsList(e) && Serializable(e); }
             if (t.IsAbstract || t.IsInterface || typeof(Delegate).IsAssignableFrom(t)) return false;
@@ -155,7 +155,7 @@ namespace UnityEngine
             if (v is Object) return remap((Object)v);
             Type t = v.GetType();
             if (t.IsPrimitive || t.IsEnum || v is string) return v;
-            if (t.Assembly == Engine_) return EngineCopy(v, remap, depth);
+            if (t.Assembly == EngineAssembly) return EngineCopy(v, remap, depth);
             if (depth > 10) return Skip;
             if (t.IsArray)
             {

@@ -1,4 +1,4 @@
-// Stand-in for Unity's player loop: the frame step (Start, Update, coroutines, Invoke, LateUpdate, deferred Destroy), Time and Debug.
+// Stand-in for Unity's player loop: the frame step (Start, Update, coroutines, LateUpdate, deferred Destroy), Time and Debug.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -13,21 +13,16 @@ namespace UnityEngine
         public static string dataPath = Environment.GetEnvironmentVariable("UNITY_DATA") ?? Path.GetFullPath("PlayerData");
         public static Vector3 mousePosition;
         public static List<GameObject> sceneRoots = new List<GameObject>();
-        public static List<string> errors = new List<string>();
         public static Action<string> output = Console.WriteLine;
 
         static readonly List<Behaviour> s_Behaviours = new List<Behaviour>();
         static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
-        static readonly List<InvokeEntry> s_Invokes = new List<InvokeEntry>();
         static readonly List<Object> s_Pending = new List<Object>();
         static readonly HashSet<Object> s_Destroying = new HashSet<Object>();
         static bool s_EndPhase;
 
-        class InvokeEntry { public MonoBehaviour owner; public string name; public float at; public bool dead; }
-
         public static void LogException(Exception e)
         {
-            errors.Add(e.ToString());
             Print("Exception: " + e);
         }
         internal static void Print(string s) { if (output != null) output(s); }
@@ -42,7 +37,6 @@ namespace UnityEngine
             foreach (Behaviour b in snap)
                 if (b.m_Running && b.m_Started && !b.m_Destroyed) Messages.Run(b, b.m_Messages.update, false);
             RunCoroutines(false);
-            RunInvokes();
             foreach (Behaviour b in snap)
                 if (b.m_Running && b.m_Started && !b.m_Destroyed) Messages.Run(b, b.m_Messages.lateUpdate, false);
             if (afterUpdate != null)
@@ -56,11 +50,10 @@ namespace UnityEngine
             for (int i = 0; i < 10 && sceneRoots.Count > 0; i++)
                 foreach (GameObject g in sceneRoots.ToArray()) DestroyNow(g);
             sceneRoots.Clear();
-            s_Behaviours.Clear(); s_Coroutines.Clear(); s_Invokes.Clear(); s_Pending.Clear(); s_Destroying.Clear();
+            s_Behaviours.Clear(); s_Coroutines.Clear(); s_Pending.Clear(); s_Destroying.Clear();
             Time.Reset();
             Resources.ClearCache();
             mousePosition = Vector3.zero;
-            errors.Clear();
         }
 
         // ---- life cycle ----
@@ -155,7 +148,7 @@ namespace UnityEngine
                 if (b.m_Running) { b.m_Running = false; Messages.Call(b, "OnDisable"); }
                 if (b.m_Awoken) Messages.Call(b, "OnDestroy");
                 var mb = b as MonoBehaviour;
-                if (mb != null) { StopCoroutines(mb); CancelInvoke(mb); }
+                if (mb != null) StopCoroutines(mb);
                 s_Destroying.Remove(b);
             }
             c.m_Destroyed = true;
@@ -237,27 +230,6 @@ namespace UnityEngine
             foreach (Coroutine c in s_Coroutines) if (c.owner == (object)owner) c.done = true;
         }
 
-        // ---- Invoke ----
-        internal static void AddInvoke(MonoBehaviour owner, string name, float time)
-        {
-            s_Invokes.Add(new InvokeEntry { owner = owner, name = name, at = Time.time + Math.Max(0f, time) });
-        }
-        internal static void CancelInvoke(MonoBehaviour owner)
-        {
-            foreach (InvokeEntry e in s_Invokes) if (e.owner == (object)owner) e.dead = true;
-        }
-        static void RunInvokes()
-        {
-            foreach (InvokeEntry e in s_Invokes.ToArray())
-            {
-                if (e.dead || e.at > Time.time) continue;
-                e.dead = true;
-                if (!Object.Alive(e.owner)) continue;
-                if (Messages.Find(e.owner.GetType(), e.name) == null) Debug.LogError("Trying to Invoke method: " + e.owner.GetType().Name + "." + e.name + " couldn't be called.");
-                else Messages.Call(e.owner, e.name);
-            }
-            s_Invokes.RemoveAll(e => e.dead);
-        }
     }
 
     public class YieldInstruction { }
@@ -280,7 +252,6 @@ namespace UnityEngine
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
         public static float timeScale { get; set; } = 1f;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
         public static int frameCount { get; private set; }
         internal static void Advance(float dt)
         {
@@ -288,7 +259,7 @@ namespace UnityEngine
             unscaledDeltaTime = dt; deltaTime = dt * timeScale;
             unscaledTime += dt; time += deltaTime;
         }
-        internal static void Reset() { deltaTime = unscaledDeltaTime = time = unscaledTime = 0; timeScale = 1; fixedDeltaTime = 0.02f; frameCount = 0; }
+        internal static void Reset() { deltaTime = unscaledDeltaTime = time = unscaledTime = 0; timeScale = 1; frameCount = 0; }
     }
 
     public static class Debug
@@ -297,7 +268,7 @@ namespace UnityEngine
         public static void Log(object message) { Engine.Print(Str(message)); }
         public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
         public static void LogWarning(object message) { Engine.Print("Warning: " + Str(message)); }
-        public static void LogError(object message) { string s = Str(message); Engine.errors.Add(s); Engine.Print("Error: " + s); }
+        public static void LogError(object message) { Engine.Print("Error: " + Str(message)); }
         public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
     }
 }

@@ -183,7 +183,6 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
-        public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time); }
     }
 
     internal static class Messages

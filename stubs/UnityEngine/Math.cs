@@ -74,7 +74,6 @@ namespace UnityEngine
                 float ey = (float)(2 * Math.Atan2(r.y, r.w) * Mathf.Rad2Deg);
                 return new Vector3(Wrap(ex), Wrap(ey), Wrap(ez));
             }
-            set { this = Euler(value); }
         }
         static float Wrap(float a) { a %= 360f; if (a < 0) a += 360f; if (a > 359.9995f || a == 0) a = 0; return a; }
         public static Quaternion Inverse(Quaternion q) { float n = q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w; if (n < 1e-12f) n = 1; return new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n); }

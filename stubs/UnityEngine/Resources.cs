@@ -90,7 +90,8 @@ namespace UnityEngine
         static int Be(byte[] b, int o) { return (b[o] << 24) | (b[o + 1] << 16) | (b[o + 2] << 8) | b[o + 3]; }
     }
 
-    // Reads the view (prefab) files: see the contract's view format.
+    // Reads the view (prefab) files: JSON objects with name, active, pos, size, components (type and members set by name;
+    // "@A/B[:Type]" names an object of the view, a button's calls are "@A/B:Type.Method") and children.
     internal static class ViewLoader
     {
         static readonly JsonDocumentOptions Opts = new JsonDocumentOptions { AllowTrailingCommas = true, CommentHandling = JsonCommentHandling.Skip };

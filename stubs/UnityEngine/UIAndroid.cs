@@ -32,10 +32,6 @@ namespace UnityEngine
 
         public ReturnType Call<ReturnType>(string methodName, params object[] args)
         {
-            if (methodName == "toString" && typeof(ReturnType) == typeof(string))
-            {
-                return (ReturnType)(object)Str(this);
-            }
             return Answer<ReturnType>(methodName, args);
         }
 

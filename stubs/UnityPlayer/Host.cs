@@ -181,20 +181,17 @@ namespace UnityPlayer
             Vector2 start = g.transform.position;
             Vector2 end = new Vector2(x, y);
             PointerEventData ev = Pointer(start);
-            ev.dragging = true;
             Send<IBeginDragHandler>(g, h => h.OnBeginDrag(ev));
             Run(FrameTime, realTime);
             const int steps = 10;
             for (int i = 1; i <= steps + 15; i++)
             {
                 Vector2 p = Vector2.Lerp(start, end, Mathf.Min(1f, i / (float)steps));
-                ev.delta = p - ev.position;
                 ev.position = p;
                 Engine.mousePosition = p;
                 Send<IDragHandler>(g, h => h.OnDrag(ev));
                 Run(FrameTime, realTime);
             }
-            ev.dragging = false;
             Send<IEndDragHandler>(g, h => h.OnEndDrag(ev));
             return "dragged " + PathOf(g.transform) + " from " + Pos(start) + " to " + Pos(end) + note;
         }
@@ -348,7 +345,6 @@ namespace UnityPlayer
             PointerEventData ev = new PointerEventData(EventSystem.current);
             ev.button = PointerEventData.InputButton.Left;
             ev.position = at;
-            ev.pressPosition = at;
             return ev;
         }
 
