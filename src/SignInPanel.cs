@@ -118,10 +118,7 @@ public class SignInPanel : PanelLogic
                          SignInfo data = TemplateManager.GetTemplateData<SignInfoData>().GetTemplate(d);
                          // Coins are doubled here; the template itself holds the single reward.
                          UIManager.CreatePanel<AwardPanel>(true, "coin:" + (2 * data.Coin).ToString());
-                         root.FindChild("HasGet").SetActive(true);
-                         root.FindChild("ShouldSignImage").SetActive(false);
-                         FreeGetSignRewardBtn.gameObject.SetActive(false);
-                         GetDoubleSignRewardByADBtn.gameObject.SetActive(false);
+                         MarkSigned(root);
                      });
                 });
                 // When no ad is available no sign-in happens, so the player can still take the
@@ -148,10 +145,7 @@ public class SignInPanel : PanelLogic
                     }
                     SignInfo data = TemplateManager.GetTemplateData<SignInfoData>().GetTemplate(d);
                     UIManager.CreatePanel<AwardPanel>(true, "coin:" + 2 * data.Coin);
-                    root.FindChild("HasGet").SetActive(true);
-                    root.FindChild("ShouldSignImage").SetActive(false);
-                    FreeGetSignRewardBtn.gameObject.SetActive(false);
-                    GetDoubleSignRewardByADBtn.gameObject.SetActive(false);
+                    MarkSigned(root);
                 });
                 break;
 
@@ -178,12 +172,20 @@ public class SignInPanel : PanelLogic
 
             UIManager.CreatePanel<AwardPanel>(true, "coin:" + data.Coin);
 
-            root.FindChild("HasGet").SetActive(true);
-            root.FindChild("ShouldSignImage").SetActive(false);
-            FreeGetSignRewardBtn.gameObject.SetActive(false);
-            GetDoubleSignRewardByADBtn.gameObject.SetActive(false);
+            MarkSigned(root);
 
         });
+    }
+
+    /// <summary>
+    /// Shows the given slot as collected and hides both sign-in buttons.
+    /// </summary>
+    private void MarkSigned(GameObject root)
+    {
+        root.FindChild("HasGet").SetActive(true);
+        root.FindChild("ShouldSignImage").SetActive(false);
+        FreeGetSignRewardBtn.gameObject.SetActive(false);
+        GetDoubleSignRewardByADBtn.gameObject.SetActive(false);
     }
 
     /// <summary>
